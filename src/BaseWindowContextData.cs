@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty base; derive from it to pass parameters to a window.
+/// </summary>
+public class BaseWindowContextData {
+}

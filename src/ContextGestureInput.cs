@@ -1,0 +1,18 @@
+using UnityEngine;
+using TinyFrameWork;
+
+/// <summary>
+/// Like ContextGestureSet, but also carries msgValue, an integer value for the message.
+/// </summary>
+public class ContextGestureInput : BaseWindowContextData
+{
+    public string msgId { get; set; }
+
+    public PiggybankMsgType msgType { get; set; }
+
+    public int msgValue { get; set; }
+
+    public string password { get; set; }
+
+    public string tagString { get; set; }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using TinyFrameWork;
+
+/// <summary>
+/// Message identity, type and tag passed on when setting a gesture password.
+/// </summary>
+public class ContextGestureSet : BaseWindowContextData
+{
+    public string msgId { get; set; }
+
+    public PiggybankMsgType msgType { get; set; }
+
+    public string password { get; set; }
+
+    public string tagString { get; set; }
+}

@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class ParticleScale : MonoBehaviour
+{
+    public float ScaleSize=1;
+    /// <summary>
+    /// Flat list read back in the same order below: start size, then length and velocity scale only
+    /// for systems that have a renderer.
+    /// </summary>
+    List<float> initialSizes = new List<float>();
+    
+    private void Awake()
+    {
+        var ps = gameObject.GetComponentsInChildren<ParticleSystem>();
+        
+        foreach (var p in ps)
+        {
+            initialSizes.Add(p.startSize);
+            var psr = p.GetComponent<ParticleSystemRenderer>();
+            
+            if(!psr) continue;
+            
+            initialSizes.Add(psr.lengthScale);
+            initialSizes.Add(psr.velocityScale);
+        }
+
+        gameObject.transform.localScale = new Vector3(ScaleSize, ScaleSize, ScaleSize);
+        
+        int i = 0;
+        foreach (var p in ps)
+        {
+            var shape = p.shape;
+            if (shape.enabled)
+            {
+                shape.radius *= ScaleSize;
+            }
+
+            // The magnitude of a uniform scale is ScaleSize times √3, so a ScaleSize of 2 gives
+            // about 3.46.
+            p.startSize = initialSizes[i++] * gameObject.transform.localScale.magnitude;
+            p.startSpeed*= (ScaleSize*10);
+            
+            var psr = p.GetComponent<ParticleSystemRenderer>();
+            
+            if(!psr) continue;
+            
+            psr.lengthScale = initialSizes[i++] * gameObject.transform.localScale.magnitude;
+            psr.velocityScale = initialSizes[i++] * gameObject.transform.localScale.magnitude;
+        }
+        
+    }
+
+    void Start()
+    {
+      
+    }
+}
