@@ -1,10 +1,8 @@
 using UnityEngine;
-using Debuger;
 using System.Security.Cryptography;
 using System;
 using TinyFrameWork;
 using ZXing;
-using DevicesConnect;
 
 /// <summary>
 /// Singleton that relays messages from the native plugin. Its GameObject name is passed to the
@@ -170,7 +168,7 @@ public class InternalMsgManager : MonoBehaviour
 	/// </summary>
 	public void GetInternalMsg(string msg)
 	{
-        Debuger.Debuger.Log("receive android msg is: " + msg);
+        Debuger.Log("receive android msg is: " + msg);
 
 
         if (msg=="connectPiggy")
@@ -200,12 +198,12 @@ public class InternalMsgManager : MonoBehaviour
         else if (msg == "wifiInfoDone")
         {
             Facade.Instance.SendMessageCommand("WifiInfoDone", null);
-            Debuger.Debuger.Log("wifi info send success");
+            Debuger.Log("wifi info send success");
         }
         else if(msg == "accIdDone")
         {
             Facade.Instance.SendMessageCommand("AccIdDone", null);
-            Debuger.Debuger.Log("acc id send success");
+            Debuger.Log("acc id send success");
         }
         else if(msg == "sendUdpError")
         {
@@ -245,7 +243,7 @@ public class InternalMsgManager : MonoBehaviour
         }
 		else if (msg.StartsWith("angle"))
 		{
-			Debuger.Debuger.Log("unity.GetInternalMsg android angle="+msg.Substring(5));
+			Debuger.Log("unity.GetInternalMsg android angle="+msg.Substring(5));
 
             // The fraction is dropped before the shift.
             int angle = (int)float.Parse(msg.Substring(5));
@@ -296,7 +294,7 @@ public class InternalMsgManager : MonoBehaviour
 				if (angle >= 360)
 					angle = angle % 360;
 				
-					Debuger.Debuger.Log("unity.GetInternalMsg gryocontrol angle="+angle);
+					Debuger.Log("unity.GetInternalMsg gryocontrol angle="+angle);
 					HttpManager.Instance.MotionControl(angle,msg+"###start-"+isGryoStop+"");
 
             }
@@ -306,7 +304,7 @@ public class InternalMsgManager : MonoBehaviour
 				// isGryoStop again.
 				if(!isGryoStop)
 				{
-					Debuger.Debuger.Log("unity.GetInternalMsg angle is -1");
+					Debuger.Log("unity.GetInternalMsg angle is -1");
 					isGryoStop = true;
 				
 					HttpManager.Instance.MotionControl(-1,msg+"###stop-"+isGryoStop+"");

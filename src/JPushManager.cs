@@ -21,7 +21,7 @@ public class JPushManager :MonoBehaviour {
 
     void OnReceiveMessage(string jsonStr)
     {
-        Debuger.Debuger.Log("recv----message-----" + jsonStr);
+        Debuger.Log("recv----message-----" + jsonStr);
     }
     void OnReceiveNotification(string jsonStr)
     {

@@ -1,4 +1,3 @@
-using Facade;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using BestHTTP.Examples;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

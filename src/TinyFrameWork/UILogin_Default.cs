@@ -1,4 +1,3 @@
-using BestHTTP;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using UnityEngine;
 using TinyFrameWork;
 using System.Collections;
 using System.Collections.Generic;
-using CommonAI.HTTP.vos.common;
 namespace TinyFrameWork
 {
 	/// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using TinyFrameWork;
-using CommonAI.HTTP.vos.common;
 using System.Collections.Generic;
 namespace TinyFrameWork
 {

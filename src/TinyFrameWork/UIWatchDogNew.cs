@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using Binding;
 namespace TinyFrameWork
 {
     public class UIWatchDogNew : UIWindowBase
