@@ -65,7 +65,7 @@ namespace TinyFrameWork
 
             // Any Appoint message among the piggy-bank messages opens the detail window. Otherwise
             // the settings window opens with forceResetWindow set.
-            foreach (PiggybankResult result in GameData.piggybankInfo.messages)
+            foreach (MessageInfo result in GameData.piggybankInfo.messages)
             {
                 if (result.type == PiggybankMsgType.Appoint)
                 {
