@@ -8,61 +8,22 @@ using SimpleJSON;
 /// </summary>
 public static class Utils
 {
-    /// <summary>The field's value as a node, or null when the node or the field is missing.</summary>
-    static JSONNode Field(JSONNode node, string key)
-    {
-        if (node == null || string.IsNullOrEmpty(key))
-        {
-            return null;
-        }
-        JSONNode field = node[key];
-        return field == null ? null : field;
-    }
-
     /// <summary>The field as an int; 0 when the node or the field is missing or not a number.</summary>
     public static int ReadJsonInt(JSONNode node, string key)
     {
-        JSONNode field = Field(node, key);
-        if (field == null)
-        {
-            return 0;
-        }
-        int i;
-        if (int.TryParse(field.Value, out i))
-        {
-            return i;
-        }
-        double d;
-        if (double.TryParse(field.Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out d))
-        {
-            return (int)d;
-        }
-        return 0;
+        return ReferenceEquals(node, null) ? 0 : node[key].AsInt;
     }
 
-    /// <summary>The field as a string; "" when the node or the field is missing.</summary>
+    /// <summary>The field as text ("null" for a JSON null); "" when the node or the field is missing.</summary>
     public static string ReadJsonString(JSONNode node, string key)
     {
-        JSONNode field = Field(node, key);
-        return field == null ? "" : field.Value;
+        return ReferenceEquals(node, null) ? "" : node[key].Value;
     }
 
-    /// <summary>The field as a bool (true, or a number other than 0); false when it is missing.</summary>
+    /// <summary>The field as a bool (true, or a number other than 0); false when the node or the field is missing.</summary>
     public static bool ReadJsonBoolean(JSONNode node, string key)
     {
-        JSONNode field = Field(node, key);
-        if (field == null)
-        {
-            return false;
-        }
-        string v = field.Value;
-        bool b;
-        if (bool.TryParse(v, out b))
-        {
-            return b;
-        }
-        int i;
-        return int.TryParse(v, out i) && i != 0;
+        return !ReferenceEquals(node, null) && node[key].AsBool;
     }
 
     /// <summary>Unix time: whole seconds since 1970-01-01 UTC.</summary>
