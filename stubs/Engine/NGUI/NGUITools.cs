@@ -1,4 +1,4 @@
-// Stand-in for NGUI's NGUITools helpers.
+// Stand-in for NGUI's NGUITools helpers: the ones the app calls.
 using UnityEngine;
 
 public static class NGUITools
@@ -25,5 +25,21 @@ public static class NGUITools
         go.transform.localRotation = Quaternion.identity;
         go.transform.localScale = Vector3.one;
         return go;
+    }
+
+    /// <summary>A random int from min to max, both included.</summary>
+    public static int RandomRange(int min, int max)
+    {
+        if (min >= max)
+        {
+            return min;
+        }
+        return Random.Range(min, max + 1);
+    }
+
+    /// <summary>The T on the object or the nearest parent that has one; nothing is created.</summary>
+    public static T FindInParents<T>(GameObject go) where T : Component
+    {
+        return go == null ? null : go.GetComponentInParent<T>();
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for NGUI's UIEventListener: the per-object touch callbacks. The player's "tap" sends
-// OnPress(true), OnPress(false) and OnClick, as NGUI's camera does.
+// OnPress(true), OnPress(false) and OnClick, as NGUI's camera does; its "drag" sends OnPress,
+// OnDragStart and OnDragEnd to the item and OnDrop to the surface (see UIDragDropItem).
 using UnityEngine;
 
 public class UIEventListener : MonoBehaviour
@@ -52,6 +53,38 @@ public class UIEventListener : MonoBehaviour
         if (onPress != null)
         {
             onPress(gameObject, isPressed);
+        }
+    }
+
+    void OnDragStart()
+    {
+        if (onDragStart != null)
+        {
+            onDragStart(gameObject);
+        }
+    }
+
+    void OnDrag(Vector2 delta)
+    {
+        if (onDrag != null)
+        {
+            onDrag(gameObject, delta);
+        }
+    }
+
+    void OnDragEnd()
+    {
+        if (onDragEnd != null)
+        {
+            onDragEnd(gameObject);
+        }
+    }
+
+    void OnDrop(GameObject dragged)
+    {
+        if (onDrop != null)
+        {
+            onDrop(gameObject, dragged);
         }
     }
 

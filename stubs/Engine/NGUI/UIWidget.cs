@@ -1,12 +1,26 @@
-// Stand-in for NGUI's UIWidget and UILabel: size, colour and text, kept as values.
+// Stand-in for NGUI's UIWidget: the base of everything NGUI draws; its size and colour are kept
+// as values (nothing is drawn here).
 using UnityEngine;
 
+/// <summary>A drawn rectangle: size in pixels, tint colour and alpha.</summary>
 public class UIWidget : MonoBehaviour
 {
-    public int width = 100;
-    public int height = 100;
+    int mWidth = 100;
+    int mHeight = 100;
+
     public Color color = Color.white;
-    public int depth;
+
+    public int width
+    {
+        get { return mWidth; }
+        set { mWidth = Mathf.Max(value, 2); }
+    }
+
+    public int height
+    {
+        get { return mHeight; }
+        set { mHeight = Mathf.Max(value, 2); }
+    }
 
     public float alpha
     {
@@ -14,24 +28,8 @@ public class UIWidget : MonoBehaviour
         set { color.a = value; }
     }
 
-    /// <summary>Sizes the widget to its content; a plain widget has none.</summary>
+    /// <summary>Sizes the widget to its content's pixel size; a plain widget has no content.</summary>
     public virtual void MakePixelPerfect()
     {
-    }
-}
-
-public class UILabel : UIWidget
-{
-    string mText = "";
-
-    public string text
-    {
-        get { return mText; }
-        set { mText = value ?? ""; }
-    }
-
-    protected internal override string Describe()
-    {
-        return "\"" + mText.Replace("\n", "\\n") + "\"";
     }
 }
