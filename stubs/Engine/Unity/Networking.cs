@@ -83,6 +83,31 @@ namespace UnityEngine.Networking
             get { return Volatile.Read(ref inFlight); }
         }
 
+        /// <summary>
+        /// Runs other network work of the phone's stand-ins (its Java side, the money box) in the
+        /// background, counted with the requests in flight, so that a frame run by the tests waits
+        /// for it as for a web request. A failure is printed.
+        /// </summary>
+        internal static void RunInBackground(string what, Func<Task> work)
+        {
+            Interlocked.Increment(ref inFlight);
+            Task.Run(async () =>
+            {
+                try
+                {
+                    await work();
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("[" + what + "] failed: " + (e is TaskCanceledException ? "timeout" : e.Message));
+                }
+                finally
+                {
+                    Interlocked.Decrement(ref inFlight);
+                }
+            });
+        }
+
         public UnityWebRequest(string url, string method)
         {
             this.url = url;
