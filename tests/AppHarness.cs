@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using EngineHost;
+using ServerStandIn;
 using UnityEngine;
 using Xunit;
 
@@ -14,6 +15,32 @@ using Xunit;
 public static class App
 {
     static string dataDir;
+    static ServerHost server;
+
+    /// <summary>
+    /// The server stand-in, started once for every test on a free loopback port; the app
+    /// reaches it through http_proxy, set before the first request is made.
+    /// </summary>
+    public static ServerHost Server
+    {
+        get
+        {
+            if (server == null)
+            {
+                server = new ServerHost();
+                server.State.Log = TextWriter.Null;
+                server.Start(0);
+                Environment.SetEnvironmentVariable("http_proxy", server.ProxyUrl);
+                Environment.SetEnvironmentVariable("DEVICE_SERVER", server.ProxyUrl);
+            }
+            return server;
+        }
+    }
+
+    public static ServerState State
+    {
+        get { return Server.State; }
+    }
 
     /// <summary>A first start of the app on a new phone: no saved data.</summary>
     public static void Start()
@@ -26,6 +53,7 @@ public static class App
     /// <summary>The program ends and starts again on the same phone: saved data stays.</summary>
     public static void Restart()
     {
+        Server.ToString();
         Environment.SetEnvironmentVariable("APP_DATA_DIR", dataDir);
         ResetStatics();
         Program.BuildScene();
