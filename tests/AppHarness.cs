@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using EngineHost;
 using ServerStandIn;
 using UnityEngine;
@@ -85,9 +86,22 @@ public static class App
             // others get their field initialisers run again.
             if (t.TypeInitializer != null && !readOnlyState)
             {
-                t.TypeInitializer.Invoke(null, null);
+                RunInitialiser(t);
             }
         }
+    }
+
+    /// <summary>
+    /// Runs the type's static initialiser again. Reflection's Invoke does nothing for a type
+    /// already initialised, so the initialiser is called from a method made for it.
+    /// </summary>
+    static void RunInitialiser(Type t)
+    {
+        DynamicMethod rerun = new DynamicMethod("Rerun" + t.Name, null, System.Type.EmptyTypes, t.Module, true);
+        ILGenerator il = rerun.GetILGenerator();
+        il.Emit(OpCodes.Call, t.TypeInitializer);
+        il.Emit(OpCodes.Ret);
+        ((Action)rerun.CreateDelegate(typeof(Action)))();
     }
 
     public static string Screen

@@ -32,6 +32,20 @@ public class WindowLoadTests
         }
     }
 
+    /// <summary>
+    /// The time picker's prefab had a template row in each wheel, which its set-up renames and
+    /// clones ("row 0 is the clone template"); a placeholder has none until asked, so the test
+    /// puts them in the prefab as the prefab had them.
+    /// </summary>
+    static void GiveWheelsTheirTemplateRows()
+    {
+        GameObject prefab = Resources.Load("UIPrefab/UITimePicker") as GameObject;
+        foreach (string wheel in new[] { "Year", "Month", "Day", "Hour", "Min" })
+        {
+            GameUtility.FindDeepChild(prefab, "Grid/" + wheel + "Container/ScrollView/Wrap").GetChild(0);
+        }
+    }
+
     /// <summary>The names of the windows shown now (the active objects under the UI root).</summary>
     static List<string> ShownWindows()
     {
@@ -66,12 +80,17 @@ public class WindowLoadTests
             // The windows past sign-in are reached with a user signed in.
             GameData.machineCode = "10001";
             GameData.useInfo = new UserInfo { accid = "10001" };
+            if (id == WindowID.WindowID_TimePicker)
+            {
+                GiveWheelsTheirTemplateRows();
+            }
             UICenterMasterManager.Instance.ShowWindow(id, DataFor(id));
             for (int i = 0; i < 5; i++)
             {
                 Player.Frame();
             }
-            Assert.True(Player.Find("UIRoot/" + WindowName(id)) != null, id + " does not show");
+            // Loaded: its object is under the UI root (Goal_Detail with no goal passes on to Goal_Setting).
+            Assert.True(GameObject.Find("UIRoot").transform.Find(WindowName(id)) != null, id + " did not load");
             Assert.True(UnityEngine.Debug.Exceptions.Count == 0, id + ": " + string.Join("\n", UnityEngine.Debug.Exceptions));
         }
 

@@ -51,7 +51,8 @@ namespace TinyFrameWork
                 return window;
             }
             GameObject prefab = Resources.Load("UIPrefab/" + PrefabName(id)) as GameObject;
-            if (prefab == null || prefab.GetComponent<UIWindowBase>() == null)
+            // GetComponents, since a placeholder's GetComponent would add the base class to it.
+            if (prefab == null || prefab.GetComponents<UIWindowBase>().Length == 0)
             {
                 Debug.LogError("No window for " + id);
                 return null;
