@@ -32,20 +32,6 @@ public class WindowLoadTests
         }
     }
 
-    /// <summary>
-    /// The time picker's prefab had a template row in each wheel, which its set-up renames and
-    /// clones ("row 0 is the clone template"); a placeholder has none until asked, so the test
-    /// puts them in the prefab as the prefab had them.
-    /// </summary>
-    static void GiveWheelsTheirTemplateRows()
-    {
-        GameObject prefab = Resources.Load("UIPrefab/UITimePicker") as GameObject;
-        foreach (string wheel in new[] { "Year", "Month", "Day", "Hour", "Min" })
-        {
-            GameUtility.FindDeepChild(prefab, "Grid/" + wheel + "Container/ScrollView/Wrap").GetChild(0);
-        }
-    }
-
     /// <summary>The names of the windows shown now (the active objects under the UI root).</summary>
     static List<string> ShownWindows()
     {
@@ -80,10 +66,6 @@ public class WindowLoadTests
             // The windows past sign-in are reached with a user signed in.
             GameData.machineCode = "10001";
             GameData.useInfo = new UserInfo { accid = "10001" };
-            if (id == WindowID.WindowID_TimePicker)
-            {
-                GiveWheelsTheirTemplateRows();
-            }
             UICenterMasterManager.Instance.ShowWindow(id, DataFor(id));
             for (int i = 0; i < 5; i++)
             {

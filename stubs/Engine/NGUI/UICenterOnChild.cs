@@ -19,6 +19,18 @@ public class UICenterOnChild : MonoBehaviour, EngineHost.IPlayerCenterTarget
         get { return mCenteredObject; }
     }
 
+    /// <summary>
+    /// A placeholder wheel gets the one template row its prefab had (the app clones row 0 for
+    /// the other rows), so that the rows the app counts include it.
+    /// </summary>
+    void Awake()
+    {
+        if (gameObject.placeholder && transform.childCount == 0)
+        {
+            Scene.NewPlaceholderChild(transform, "Row");
+        }
+    }
+
     void Start()
     {
         mStarted = true;
