@@ -56,6 +56,7 @@ namespace TinyFrameWork
                 // so the method name and signature must stay matched.
                 ed.parameters[0].value = i;
                 EventDelegate.Set(btn.GetComponent<UIButton>().onClick, ed);
+                btn.GetComponent<UIToggle>().group = 6;
             }
 
             UIEventListener.Get(btnBack).onClick = BackWindow;

@@ -158,6 +158,9 @@ namespace TinyFrameWork
 
 
             lblEating = GameUtility.FindDeepChild(gameObject, "OperationPan/lblEating").GetComponent<UISprite>();
+            dog = GameUtility.FindDeepChild(gameObject, "OperationPan/dog").GetComponent<UISprite>();
+            dogAnim = dog.GetComponent<UISpriteAnimation>();
+            foodItemTemplete.AddComponent<DragFoodItem>();
 
 
 

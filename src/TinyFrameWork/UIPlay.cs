@@ -73,6 +73,9 @@ namespace TinyFrameWork
 				EventDelegate.Set (btn.GetComponent<UIButton> ().onClick, evet);
 			}
 			UIEventListener.Get (btnBack).onClick = BackWindow;
+			togs = new UIToggle[] { GameUtility.FindDeepChild<UIToggle>(gameObject, "OperationPan/cbPet"), GameUtility.FindDeepChild<UIToggle>(gameObject, "OperationPan/cbFamily") };
+			EventDelegate.Set(togs[0].onChange, AccompanyChange);
+			EventDelegate.Set(togs[1].onChange, AccompanyChange);
 		}
 		void EnterSetGesturePwdView(GameObject o)
 		{

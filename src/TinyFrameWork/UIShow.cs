@@ -63,6 +63,7 @@ namespace TinyFrameWork
                 // is set, so onOpBtnClick must keep a single int parameter and stay public.
                 evD.parameters[0].value = i;
                 EventDelegate.Set(btn.GetComponent<UIButton>().onClick, evD);
+                btn.GetComponent<UIToggle>().group = 5;
                 
             }
             UIEventListener.Get(btnBack).onClick = BackWindow;

@@ -22,6 +22,8 @@ namespace TinyFrameWork
             // The button sits at this path under the window, not at the top level.
             btnBack = GameUtility.FindDeepChild(gameObject, "OperationPan/btnBack").gameObject;
             UIEventListener.Get(btnBack).onClick = BackWindow;
+            btnSound = GameUtility.FindDeepChild(gameObject, "OperationPan/btnSound").gameObject;
+            EventDelegate.Set(btnSound.GetComponent<UIToggle>().onChange, TalkChange);
         }
 
         protected override void InitWindowCoreData()

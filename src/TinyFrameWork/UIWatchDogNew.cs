@@ -568,6 +568,7 @@ namespace TinyFrameWork
                 case "GetPictureListSucc":
                     {
                         int pageNum = (int)message.Body;
+                        InitPicList();
                         UpdatePicture(pageNum);
                         break;
                     }

@@ -1,6 +1,7 @@
 // Stand-in for NGUI's UICenterOnChild: sits on the parent of a scroll view's items (a wheel or a
 // list) and keeps one child centred. The player's "center" command is a finger's scroll that
-// stops on a child: it centres on that child, sets centeredObject and calls onCenter.
+// stops on a child: it centres on that child, sets centeredObject and calls onCenter; a
+// UIWrapContent on the same object then initialises that child again.
 using UnityEngine;
 
 public class UICenterOnChild : MonoBehaviour, EngineHost.IPlayerCenterTarget
@@ -85,6 +86,11 @@ public class UICenterOnChild : MonoBehaviour, EngineHost.IPlayerCenterTarget
     void EngineHost.IPlayerCenterTarget.PlayerCenter(Transform child)
     {
         CenterOn(child);
+        UIWrapContent wrap = gameObject.Existing(typeof(UIWrapContent)) as UIWrapContent;
+        if (wrap != null)
+        {
+            wrap.Scrolled(child);
+        }
     }
 
     protected internal override string Describe()

@@ -369,6 +369,10 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// Copies the component's plain values and its references to assets (textures, sprites),
+        /// which a clone shares with its original as in Unity.
+        /// </summary>
         static void CopyPlainFields(Component from, Component to)
         {
             for (Type t = from.GetType(); t != null && t != typeof(Component); t = t.BaseType)
@@ -376,7 +380,8 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     Type ft = f.FieldType;
-                    if (ft.IsPrimitive || ft.IsEnum || ft == typeof(string) || (ft.IsValueType && !ft.IsGenericType))
+                    bool asset = typeof(Object).IsAssignableFrom(ft) && !typeof(GameObject).IsAssignableFrom(ft) && !typeof(Component).IsAssignableFrom(ft);
+                    if (ft.IsPrimitive || ft.IsEnum || ft == typeof(string) || (ft.IsValueType && !ft.IsGenericType) || asset)
                     {
                         f.SetValue(to, f.GetValue(from));
                     }
