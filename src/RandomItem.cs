@@ -81,6 +81,7 @@ public struct RandomItem<T>
 					{
 						total -= probs[i];
 						objs.RemoveAt(i);
+						probs.RemoveAt(i);
 					}
                     return result;
                 }

@@ -7,9 +7,16 @@ public class UISprite : UIWidget
 {
     public string spriteName { get; set; } = "";
 
-    /// <summary>The atlas gives no pixel size here, so the widget keeps its size.</summary>
+    /// <summary>
+    /// A sprite with a name is put on whole pixels (UIWidget); the atlas gives no pixel size here,
+    /// so the widget keeps its size.
+    /// </summary>
     public override void MakePixelPerfect()
     {
+        if (!string.IsNullOrEmpty(spriteName))
+        {
+            base.MakePixelPerfect();
+        }
     }
 
     protected internal override string Describe()

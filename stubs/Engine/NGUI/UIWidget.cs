@@ -28,8 +28,15 @@ public class UIWidget : MonoBehaviour
         set { color.a = value; }
     }
 
-    /// <summary>Sizes the widget to its content's pixel size; a plain widget has no content.</summary>
+    /// <summary>
+    /// Puts the widget on whole pixels, as NGUI does: its local position rounded and its scale
+    /// back to one (keeping a flip). A plain widget has no content whose size to take.
+    /// </summary>
     public virtual void MakePixelPerfect()
     {
+        Vector3 pos = transform.localPosition;
+        transform.localPosition = new Vector3((float)System.Math.Round(pos.x), (float)System.Math.Round(pos.y), (float)System.Math.Round(pos.z));
+        Vector3 ls = transform.localScale;
+        transform.localScale = new Vector3(ls.x < 0 ? -1 : 1, ls.y < 0 ? -1 : 1, 1);
     }
 }
