@@ -99,6 +99,7 @@ namespace TinyFrameWork
             if (inputPassword.value == "" || inputPhoneNum.value == "")
             {
                 UICenterMasterManager.Instance.ShowMessageBox(OTManager.Get("phonenumpwdblank"), 1.5f);
+                return;
             }
             // Only the phone number is passed to the login request.
             HttpManager.Instance.Ask_Login(inputPhoneNum.value);
