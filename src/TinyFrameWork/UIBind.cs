@@ -44,6 +44,7 @@ namespace TinyFrameWork
             
             inputWifiAcc = GameUtility.FindDeepChild<UIInput>(gameObject, "InputWifiAccEx");
             popAcc= GameUtility.FindDeepChild<UIPopupListEx>(gameObject, "InputWifiAccEx");
+            EventDelegate.Set(popAcc.onChange, OnPopupListChange);
 
             inputVerify = GameUtility.FindDeepChild<UIInput>(gameObject, "InputVerification");
             inputPassword = GameUtility.FindDeepChild<UIInput>(gameObject, "InputPwd");

@@ -59,6 +59,12 @@ namespace TinyFrameWork
             btnDev = GameUtility.FindDeepChild(gameObject, "OperationPan/btnDev").gameObject;
             btnBind = GameUtility.FindDeepChild(gameObject, "OperationPan/btnBind").gameObject;
             proPower = GameUtility.FindDeepChild(gameObject, "OperationPan/power/pro").GetComponent<UIProgressBar>();
+            togs = new UIToggle[] { GameUtility.FindDeepChild<UIToggle>(gameObject, "tog1"), GameUtility.FindDeepChild<UIToggle>(gameObject, "tog2"), GameUtility.FindDeepChild<UIToggle>(gameObject, "tog3") };
+            foreach (UIToggle tog in togs)
+            {
+                tog.group = 1;
+                EventDelegate.Set(tog.onChange, SoundChange);
+            }
             UIEventListener.Get(buttonClose).onClick = BackWindow;
             UIEventListener.Get(btnProblem).onClick = OpenProblem;
             UIEventListener.Get(btnService).onClick = OpenService;
@@ -189,6 +195,7 @@ namespace TinyFrameWork
             RegisterMessage(this, messageList);
 
             HttpManager.Instance.GetVolume();
+            UpdatePower();
 
             // An empty or literal "null" machine code means no device is paired, so pairing is
             // offered instead of the device page.
