@@ -10,17 +10,30 @@ using ZXing.QrCode;
 /// <summary>The dog's home: its state, binding by QR code, settings, unbinding, push notification, Back.</summary>
 public class HomeTests : IDisposable
 {
-    /// <summary>The phone's networks are set per test; the other tests get the phone without them.</summary>
+    /// <summary>The user this test signed in, or null.</summary>
+    string user;
+
+    /// <summary>
+    /// The phone's networks are set per test, and the user's dog is let go: the other tests get
+    /// the phone without the networks and find no dog bound (some show windows as user 10001).
+    /// </summary>
     public void Dispose()
     {
         Environment.SetEnvironmentVariable("WIFI_SSIDS", null);
+        if (user != null)
+        {
+            lock (App.State.Sync)
+            {
+                App.State.GetUser(user).Dog = null;
+            }
+        }
     }
 
     /// <summary>
     /// A first start with the phone seeing the networks Home and Office: a phone registered on
     /// the server logs in through the app's windows and reaches UIHome. Returns the user id.
     /// </summary>
-    static string SignIn()
+    string SignIn()
     {
         Environment.SetEnvironmentVariable("WIFI_SSIDS", "Home,Office");
         App.Start();
@@ -40,11 +53,12 @@ public class HomeTests : IDisposable
         App.Tap("UILogin_Other/ButtonOK");
         App.Wait(0.5f);
         Assert.True(App.Shows("UIHome"));
+        user = id;
         return id;
     }
 
     /// <summary>Signs in, the dog binds itself, and UIHome's polls have read its binding and power.</summary>
-    static string SignInWithDog()
+    string SignInWithDog()
     {
         string id = SignIn();
         App.State.BindDog("ssid=Home&pwd=pw&userId=" + id);
