@@ -63,9 +63,9 @@ public class WindowLoadTests
         foreach (WindowID id in withWindow)
         {
             App.Start();
-            // The windows past sign-in are reached with a user signed in.
-            GameData.machineCode = "10001";
-            GameData.useInfo = new UserInfo { accid = "10001" };
+            // The windows past sign-in are reached with a user signed in (one the server never knew).
+            GameData.machineCode = "99999999";
+            GameData.useInfo = new UserInfo { accid = "99999999" };
             UICenterMasterManager.Instance.ShowWindow(id, DataFor(id));
             for (int i = 0; i < 5; i++)
             {
