@@ -92,7 +92,15 @@ public static class GameData {
     {
         _phoneNum = PlayerPrefs.GetString("phoneNum");
     }
-	public static string machineCode = "";
+    /// <summary>
+    /// The user id the login returns; it is also the money-box account id, so each login starts
+    /// useInfo with it until Ask_User_Data fills the rest.
+    /// </summary>
+    public static string machineCode
+    {
+        get { return _machineCode; }
+        set { _machineCode = value; useInfo = new UserInfo(); useInfo.accid = value; }
+    }
 
     public static string bindDogMachineCode = "";
 	public static string cid="";

@@ -39,6 +39,7 @@ public class HttpManager : MonoBehaviour
         {
             Instance = this;
             DontDestroyOnLoad(gameObject);
+            StartCoroutine(LocalTimeRun());
         }
     }
 

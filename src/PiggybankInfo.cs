@@ -11,7 +11,7 @@ public class PiggybankInfo
 	public int deadline;
 	public int wifiState;
 	/// <summary>
-	/// SetByJson never fills storeList.
+	/// The deposits of past terms, as the reply lists them.
 	/// </summary>
 	public List<DepositInfo> storeList = new List<DepositInfo>();
 	public List<MessageInfo> messages = new List<MessageInfo>();
@@ -47,6 +47,18 @@ public class PiggybankInfo
 				info.jumpUrl = Utils.ReadJsonString(node[i], "jumpUrl");
 				info.donateId = Utils.ReadJsonString(node[i], "donateId");
 				messages.Add(info);
+			}
+		}
+		node = data["storeList"];
+		if (node != null)
+		{
+			for (int i = 0; i < node.Count; i++)
+			{
+				DepositInfo deposit = new DepositInfo();
+				deposit.time = Utils.ReadJsonInt(node[i], "time");
+				deposit.principal = Utils.ReadJsonInt(node[i], "principal");
+				deposit.interest = Utils.ReadJsonInt(node[i], "interest");
+				storeList.Add(deposit);
 			}
 		}
 		// goalInfo is updated in place, so anyone holding this GoalInfo sees the new values.

@@ -143,11 +143,14 @@ namespace TinyFrameWork
 
             UIEventListener.Get(this.buttonInterestOK).onClick = this.ConfirmInterest;
             UIEventListener.Get(this.buttonIntersetClose).onClick = this.CloseInterestSetting;
+            EventDelegate.Set(this.incomePopupList.onChange, this.OnIncomePopupListChange);
+            EventDelegate.Set(this.expendPopupList.onChange, this.OnExpendPopupListChange);
+            EventDelegate.Set(this.interestOption.onChange, this.OnIsOpenInterestChange);
             // The period entries are localized text, and ConfirmInterest compares the selection
             // against OTManager strings, so the keys used here and there must match.
             this.popupListPeriod.items.Clear();
             this.popupListPeriod.items.Add(OTManager.Get("week"));
-            this.popupListPeriod.items.Add(OTManager.Get("day"));
+            this.popupListPeriod.items.Add(OTManager.Get("halfmonth"));
             this.popupListPeriod.items.Add(OTManager.Get("month"));
         }
 
@@ -415,14 +418,15 @@ namespace TinyFrameWork
             }
             else if (type == 2)
             {
-                // Type 2 is the 16th of next month: on the 10th, next month's 10th minus 10 days
-                // plus 16 gives the 16th.
-                return string.Format("{0:yyyy/MM/dd}", DateTime.Now.AddMonths(1).AddDays(-DateTime.Now.Day + 16));
+                // Type 2 is the 16th of next month: on the 10th, this month's 10th minus 10 days
+                // plus 16 gives the 16th, then a month on. The day is moved before the month, so
+                // AddMonths never clamps a 29th to 31st.
+                return string.Format("{0:yyyy/MM/dd}", DateTime.Now.AddDays(-DateTime.Now.Day + 16).AddMonths(1));
             }
             else if (type == 3)
             {
                 // Type 3 is the 1st of next month, found the same way with +1.
-                return string.Format("{0:yyyy/MM/dd}", DateTime.Now.AddMonths(1).AddDays(-DateTime.Now.Day + 1));
+                return string.Format("{0:yyyy/MM/dd}", DateTime.Now.AddDays(-DateTime.Now.Day + 1).AddMonths(1));
             }
             // Any other type, including 0, gives no date, and the label shows only the "20:00"
             // suffix.

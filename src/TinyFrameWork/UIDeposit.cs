@@ -40,6 +40,7 @@ namespace TinyFrameWork
         {
             "PiggybankInfoUpdate",
             "UserInfoUpdate",
+            "ModifyInteresetSucc",
         };
 
         private TimeSpan ts;
@@ -76,7 +77,7 @@ namespace TinyFrameWork
             checkBox1 = GameUtility.FindDeepChild<UIToggle>(gameObject,"Mid/Modify/TimeBox1");
             checkBox2 = GameUtility.FindDeepChild<UIToggle>(gameObject,"Mid/Modify/TimeBox2");
             checkBox3 = GameUtility.FindDeepChild<UIToggle>(gameObject,"Mid/Modify/TimeBox3");
-            storeRecordItemTemplete = Resources.Load("UIPfrefab/StoreRecordItem") as GameObject;
+            storeRecordItemTemplete = Resources.Load("UIPrefab/StoreRecordItem") as GameObject;
             Debuger.Log("button" + buttonModify.name);
             UIEventListener.Get(buttonModify).onClick = OpenModifySubView;
             UIEventListener.Get(buttonHistory).onClick = OpenHistoryView;
@@ -262,6 +263,10 @@ namespace TinyFrameWork
                     break;
                 case "UserInfoUpdate":
                     UpdateWindow();
+                    break;
+                // The new term and rate come back with the user data, which redraws the window.
+                case "ModifyInteresetSucc":
+                    HttpManager.Instance.Ask_User_Data(GameData.useInfo.accid);
                     break;
 
             }

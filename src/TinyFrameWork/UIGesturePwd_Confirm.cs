@@ -21,7 +21,8 @@ namespace TinyFrameWork
 
         List<string> messageList = new List<string>()
         {
-            ConstDefineGM2.GesturePwdComplete
+            ConstDefineGM2.GesturePwdComplete,
+            ConstDefineGM2.SetGesturePasswordSucc
         };
 
         protected override void SetWindowId()
@@ -90,9 +91,10 @@ namespace TinyFrameWork
 
                     break;
                 // The pending message id decides where to go next: back to input to approve that
-                // message, or to the main window when the id is empty.
+                // message, or to the main window when there is none (a plain change carries a
+                // null id).
                 case ConstDefineGM2.SetGesturePasswordSucc:
-                    if (contextGesture != null && contextGesture.msgId != "")
+                    if (contextGesture != null && !string.IsNullOrEmpty(contextGesture.msgId))
                     {
                         ShowWindowData showData = new ShowWindowData();
 

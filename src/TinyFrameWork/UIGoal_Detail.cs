@@ -75,11 +75,9 @@ namespace TinyFrameWork
 
             RegisterMessage(this, messageList);
 
-            // Fresh user data is requested, but the view is first filled from cached data and
-            // refreshed again when UserInfoUpdate arrives.
+            // The view is filled when the fresh user data arrives (UserInfoUpdate): the cached data
+            // does not hold a goal set a moment ago.
             HttpManager.Instance.Ask_User_Data(GameData.useInfo.accid);
-
-            UpdateData();
         }
 
         public override void OnMessage(IMessage message)

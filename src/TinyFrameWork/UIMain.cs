@@ -87,6 +87,7 @@ namespace TinyFrameWork
         "MessageListReposition",
         "AddTag",
         "PiggyFound",
+        "LostPiggyConnect",
         "MsgConfirmSucc",
         "GetPiggyId",
         "WifiInfoDone",

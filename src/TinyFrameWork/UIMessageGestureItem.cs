@@ -29,9 +29,10 @@ namespace TinyFrameWork
               {
                  labelDate.text = Utils.GetTime(inf.createTime.ToString()).ToString("dddMM-dd", new CultureInfo("en-us"));
              }
-            // The highlighted stamp uses the current local time, not createTime, formatted
-            // yyyy/MM/dd/HH. NGUI's [ffcc00]…[-] colours it.
-            labelDesc.text = OTManager.Get("resetgesture", "[ffcc00]" + string.Format("{0:yyyy}{1}{2:MM}{3}{4:dd}{5}{6:HH}{7}", System.DateTime.Now, "/", System.DateTime.Now, "/", System.DateTime.Now, "/", System.DateTime.Now, "") + "[-]");
+            // The highlighted stamp is the message's createTime, formatted yyyy/MM/dd/HH. NGUI's
+            // [ffcc00]…[-] colours it.
+            System.DateTime time = Utils.GetTime(inf.createTime.ToString());
+            labelDesc.text = OTManager.Get("resetgesture", "[ffcc00]" + string.Format("{0:yyyy}{1}{2:MM}{3}{4:dd}{5}{6:HH}{7}", time, "/", time, "/", time, "/", time, "") + "[-]");
 
         }
 

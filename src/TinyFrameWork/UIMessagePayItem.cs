@@ -77,19 +77,6 @@ namespace TinyFrameWork
         }
         void AgreeReq(GameObject o)
         {
-            // With a gesture password set, approval goes through the gesture input window. It
-            // carries only the id, the type and an empty tag, not the picked amount or tag.
-            if (GameData.useInfo.gesturePass != "") {
-                ShowWindowData windowData = new ShowWindowData();
-                ContextGestureInput context = new ContextGestureInput();
-                context.msgId = _msgData.msgId;
-                context.msgType = _msgData.type;
-                context.tagString = "";
-                windowData.contextData = context;
-                UICenterMasterManager.Instance.ShowWindow(WindowID.WindowID_GesturePwd_Input, windowData);
-                return;
-            }
-
             int value = 0;
             // The centred child names are joined hundreds first, so "0","4","5" parses to 45. A
             // non-numeric name makes int.Parse throw.
@@ -103,6 +90,20 @@ namespace TinyFrameWork
             }
             else {
                 tag = UIToggle.GetActiveToggle(1).transform.GetComponentInChildren<UILabel>().text;
+            }
+
+            // With a gesture password set, approval goes through the gesture input window, which
+            // carries the id, the type, the picked amount and the tag.
+            if (GameData.useInfo.gesturePass != "") {
+                ShowWindowData windowData = new ShowWindowData();
+                ContextGestureInput context = new ContextGestureInput();
+                context.msgId = _msgData.msgId;
+                context.msgType = _msgData.type;
+                context.msgValue = value;
+                context.tagString = tag;
+                windowData.contextData = context;
+                UICenterMasterManager.Instance.ShowWindow(WindowID.WindowID_GesturePwd_Input, windowData);
+                return;
             }
 
             HttpManager.Instance.Confirm_Msg_By_Type(GameData.useInfo.accid, _msgData.msgId, _msgData.type, value, 1, tag);

@@ -54,9 +54,13 @@ namespace EngineHost
         /// <summary>Where command results go; the console by default.</summary>
         public static TextWriter Out = Console.Out;
 
-        /// <summary>Starts a fresh scene: no objects, the clock at zero, saved settings read again.</summary>
+        /// <summary>
+        /// Starts a fresh scene: no objects, the clock at zero, saved settings read again. The
+        /// runtime has the code pages Unity's runtime had (GB2312 / 936 among them).
+        /// </summary>
         public static void Reset()
         {
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             Scene.Clear();
             Resources.Clear();
             Input.pending.Clear();

@@ -21,13 +21,15 @@ public class UICenterOnChild : MonoBehaviour, EngineHost.IPlayerCenterTarget
 
     /// <summary>
     /// A placeholder wheel gets the one template row its prefab had (the app clones row 0 for
-    /// the other rows), so that the rows the app counts include it.
+    /// the other rows), so that the rows the app counts include it. It is named "0", as the rows
+    /// the placeholder grows after it are named by their index, so a wheel of digits reads
+    /// 0, 1, 2, ... as its prefab's rows did.
     /// </summary>
     void Awake()
     {
         if (gameObject.placeholder && transform.childCount == 0)
         {
-            Scene.NewPlaceholderChild(transform, "Row");
+            Scene.NewPlaceholderChild(transform, "0");
         }
     }
 

@@ -1,7 +1,9 @@
 // Stand-in for NGUI's UIToggle: a check box or radio button. Toggles that share a group number
 // other than 0 are radio buttons: one on at a time. A tap flips the toggle, except that a tap
-// on the toggle that is on in a group keeps it on (unless optionCanBeNone).
+// on the toggle that is on in a group keeps it on (unless optionCanBeNone). A placeholder toggle
+// named as one of a numbered row (tag1, tag2, …) is a radio button of group 1, as in the prefabs.
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 public class UIToggle : MonoBehaviour
@@ -43,6 +45,19 @@ public class UIToggle : MonoBehaviour
             {
                 Set(value);
             }
+        }
+    }
+
+    /// <summary>
+    /// A placeholder toggle whose name is a word and a number (tag1, TimeBox2, …) is one of a row
+    /// of radio buttons in its prefab, set in the inspector; it joins group 1, the group the app
+    /// reads (GetActiveToggle(1) for the pay row's tags).
+    /// </summary>
+    void Awake()
+    {
+        if (group == 0 && gameObject.placeholder && Regex.IsMatch(gameObject.name, "[^0-9][0-9]+$"))
+        {
+            group = 1;
         }
     }
 

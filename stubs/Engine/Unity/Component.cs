@@ -9,6 +9,11 @@ namespace UnityEngine
     public class Component : Object
     {
         internal GameObject go;
+        /// <summary>
+        /// Grown by a placeholder asked for it among its children: the prefab had it on a child,
+        /// which the placeholder does not know yet (see GameObject.HandOverToChild).
+        /// </summary>
+        internal bool grownForChild;
         /// <summary>Life-cycle bookkeeping; a reference, so a copy starts afresh.</summary>
         internal LifeState life = new LifeState();
 
@@ -247,6 +252,7 @@ namespace UnityEngine
                         return null;
                     }
                     next = Scene.NewPlaceholderChild(t, part);
+                    t.go.HandOverToChild(next.gameObject);
                 }
                 t = next;
             }

@@ -210,9 +210,32 @@ namespace UnityEngine
             });
             if (found == null && placeholder && CanCreate(typeof(T)))
             {
-                found = AddComponent(typeof(T));
+                Component c = AddComponent(typeof(T));
+                c.grownForChild = true;
+                found = c;
             }
             return found == null ? default(T) : (T)found;
+        }
+
+        /// <summary>
+        /// A placeholder's new child takes over the component grown here for a lookup among the
+        /// children when the child has the name NGUI gives that component's object (the type's
+        /// name without "UI": a UILabel's is "Label"), so that the code asking for the child by
+        /// name finds the component it used before, as in the prefab.
+        /// </summary>
+        internal void HandOverToChild(GameObject child)
+        {
+            foreach (Component c in components.ToArray())
+            {
+                string type = c.GetType().Name;
+                if (c.grownForChild && !c.destroyed && (type.StartsWith("UI") ? type.Substring(2) : type) == child.name)
+                {
+                    c.grownForChild = false;
+                    components.Remove(c);
+                    c.go = child;
+                    child.components.Add(c);
+                }
+            }
         }
 
         public T[] GetComponentsInChildren<T>()

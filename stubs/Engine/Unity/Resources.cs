@@ -1,6 +1,6 @@
 // Stand-in for Unity's Resources, TextAsset and textures. Text assets are the files under the
-// app's Resources folder; prefabs and art are not written: a prefab is a placeholder GameObject
-// (carrying the app's script of the same name), a texture or sprite is blank.
+// app's Resources folder; prefabs and art are not written: a prefab (under UIPrefab/) is a
+// placeholder GameObject (carrying the app's script of the same name), a texture or sprite is blank.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -209,9 +209,17 @@ namespace UnityEngine
                 ?? scripts.FirstOrDefault(t => t.Name == name);
         }
 
-        /// <summary>The placeholder prefab for a path: one per path, out of the scene.</summary>
+        /// <summary>
+        /// The placeholder prefab for a path: one per path, out of the scene. The app's prefabs
+        /// are in its UIPrefab folder (every window and row it loads is there); a path elsewhere
+        /// names no prefab and loads null, as in Unity.
+        /// </summary>
         static GameObject Prefab(string path)
         {
+            if (!path.StartsWith("UIPrefab/", StringComparison.Ordinal))
+            {
+                return null;
+            }
             if (!prefabs.TryGetValue(path, out GameObject go) || go.destroyed)
             {
                 string name = Path.GetFileName(path);
