@@ -28,11 +28,6 @@ namespace EngineHost
         /// <summary>The box talks to the server directly, not through the phone's proxy.</summary>
         static readonly HttpClient http = new HttpClient(new HttpClientHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(30) };
 
-        static MoneyBoxDevice()
-        {
-            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
-        }
-
         /// <summary>The box's own 8-character id: the setting PIGGYBANK_ID, else PB000001.</summary>
         static string Id
         {

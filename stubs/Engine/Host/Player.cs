@@ -54,13 +54,15 @@ namespace EngineHost
         /// <summary>Where command results go; the console by default.</summary>
         public static TextWriter Out = Console.Out;
 
-        /// <summary>
-        /// Starts a fresh scene: no objects, the clock at zero, saved settings read again. The
-        /// runtime has the code pages Unity's runtime had (GB2312 / 936 among them).
-        /// </summary>
-        public static void Reset()
+        /// <summary>The runtime has the code pages Unity's runtime had (GB2312 / 936 among them).</summary>
+        static Player()
         {
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+        }
+
+        /// <summary>Starts a fresh scene: no objects, the clock at zero, saved settings read again.</summary>
+        public static void Reset()
+        {
             Scene.Clear();
             Resources.Clear();
             Input.pending.Clear();

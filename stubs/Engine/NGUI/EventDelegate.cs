@@ -135,6 +135,27 @@ public class EventDelegate
         return true;
     }
 
+    /// <summary>
+    /// Runs the list with the component as its type's "current" while it runs, as NGUI does;
+    /// nothing when a list of that type is already running.
+    /// </summary>
+    internal static void ExecuteAs<T>(ref T current, T self, List<EventDelegate> list) where T : class
+    {
+        if (current != null)
+        {
+            return;
+        }
+        current = self;
+        try
+        {
+            Execute(list);
+        }
+        finally
+        {
+            current = null;
+        }
+    }
+
     /// <summary>Runs every delegate of the list (over a copy, so a callback may change the list).</summary>
     public static void Execute(List<EventDelegate> list)
     {

@@ -58,17 +58,9 @@ public class UIButton : UIButtonColor
 
     void OnClick()
     {
-        if (current == null && isEnabled)
+        if (isEnabled)
         {
-            current = this;
-            try
-            {
-                EventDelegate.Execute(onClick);
-            }
-            finally
-            {
-                current = null;
-            }
+            EventDelegate.ExecuteAs(ref current, this, onClick);
         }
     }
 

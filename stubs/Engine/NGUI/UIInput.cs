@@ -60,18 +60,7 @@ public class UIInput : MonoBehaviour, EngineHost.IPlayerTypeTarget
             }
             mValue = value;
             UpdateLabel();
-            if (current == null)
-            {
-                current = this;
-                try
-                {
-                    EventDelegate.Execute(onChange);
-                }
-                finally
-                {
-                    current = null;
-                }
-            }
+            EventDelegate.ExecuteAs(ref current, this, onChange);
         }
     }
 
@@ -118,18 +107,7 @@ public class UIInput : MonoBehaviour, EngineHost.IPlayerTypeTarget
     /// <summary>Runs the submit callbacks, as pressing Enter does.</summary>
     public void Submit()
     {
-        if (current == null)
-        {
-            current = this;
-            try
-            {
-                EventDelegate.Execute(onSubmit);
-            }
-            finally
-            {
-                current = null;
-            }
-        }
+        EventDelegate.ExecuteAs(ref current, this, onSubmit);
     }
 
     void EngineHost.IPlayerTypeTarget.PlayerType(string text)

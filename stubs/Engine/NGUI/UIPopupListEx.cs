@@ -25,18 +25,7 @@ public class UIPopupListEx : MonoBehaviour, EngineHost.IPlayerPickTarget
                 return;
             }
             mSelected = value;
-            if (current == null)
-            {
-                current = this;
-                try
-                {
-                    EventDelegate.Execute(onChange);
-                }
-                finally
-                {
-                    current = null;
-                }
-            }
+            EventDelegate.ExecuteAs(ref current, this, onChange);
         }
     }
 

@@ -24,18 +24,7 @@ public class UIProgressBar : MonoBehaviour
                 return;
             }
             mValue = v;
-            if (current == null)
-            {
-                current = this;
-                try
-                {
-                    EventDelegate.Execute(onChange);
-                }
-                finally
-                {
-                    current = null;
-                }
-            }
+            EventDelegate.ExecuteAs(ref current, this, onChange);
         }
     }
 

@@ -93,17 +93,9 @@ public class UIToggle : MonoBehaviour
             }
         }
         mIsActive = state;
-        if (notify && current == null)
+        if (notify)
         {
-            current = this;
-            try
-            {
-                EventDelegate.Execute(onChange);
-            }
-            finally
-            {
-                current = null;
-            }
+            EventDelegate.ExecuteAs(ref current, this, onChange);
         }
     }
 

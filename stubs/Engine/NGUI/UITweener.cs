@@ -58,18 +58,7 @@ public abstract class UITweener : MonoBehaviour
         if (finished)
         {
             enabled = false;
-            if (current == null)
-            {
-                current = this;
-                try
-                {
-                    EventDelegate.Execute(onFinished);
-                }
-                finally
-                {
-                    current = null;
-                }
-            }
+            EventDelegate.ExecuteAs(ref current, this, onFinished);
         }
     }
 
