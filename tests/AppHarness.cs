@@ -17,6 +17,7 @@ public static class App
 {
     static string dataDir;
     static ServerHost server;
+    static readonly System.Random random = new System.Random();
 
     /// <summary>
     /// The server stand-in, started once for every test on a free loopback port; the app
@@ -102,6 +103,40 @@ public static class App
         il.Emit(OpCodes.Call, t.TypeInitializer);
         il.Emit(OpCodes.Ret);
         ((Action)rerun.CreateDelegate(typeof(Action)))();
+    }
+
+    /// <summary>
+    /// A first start on a new phone by a user the server registered from elsewhere, signed in
+    /// through the app's own SMS login (consent, start screen, UILogin_Other): UIHome shows.
+    /// beforeStart runs with the user id first (to bind the dog, say). Returns the user id.
+    /// </summary>
+    public static string SignIn(Action<string> beforeStart = null)
+    {
+        string phone;
+        do
+        {
+            phone = "137" + random.Next(0, 100000000).ToString("D8");
+        }
+        while (State.FindByPhone(phone) != null);
+        string id = State.Register(phone, State.SendCode(phone)).Id;
+        if (beforeStart != null)
+        {
+            beforeStart(id);
+        }
+        Start();
+        Tap("UILogin_First/OperationPan/btnOk");
+        if (MessageBox != null)
+        {
+            Tap("UIMessageBox/Btns/RightBtn");
+        }
+        Tap("UILogin_Start/OperationPan/btnLogin");
+        Type("UILogin_Other/InputPhoneNum", phone);
+        Tap("UILogin_Other/ButtonVerify");
+        Type("UILogin_Other/InputVerification", State.CodeFor(phone));
+        Tap("UILogin_Other/ButtonOK");
+        Wait(1.6f);
+        Assert.True(Shows("UIHome"));
+        return id;
     }
 
     public static string Screen

@@ -36,25 +36,8 @@ public class HomeTests : IDisposable
     string SignIn()
     {
         Environment.SetEnvironmentVariable("WIFI_SSIDS", "Home,Office");
-        App.Start();
-        string phone;
-        do
-        {
-            phone = "1366" + System.Random.Shared.Next(0, 10000000).ToString("D7");
-        }
-        while (App.State.FindByPhone(phone) != null);
-        App.State.SendCode(phone);
-        string id = App.State.Register(phone, App.State.CodeFor(phone)).Id;
-        App.Tap("UILogin_First/OperationPan/btnOk");
-        App.Tap("UILogin_Start/OperationPan/btnLogin");
-        App.Type("UILogin_Other/InputPhoneNum", phone);
-        App.Tap("UILogin_Other/ButtonVerify");
-        App.Type("UILogin_Other/InputVerification", App.State.CodeFor(phone));
-        App.Tap("UILogin_Other/ButtonOK");
-        App.Wait(0.5f);
-        Assert.True(App.Shows("UIHome"));
-        user = id;
-        return id;
+        user = App.SignIn();
+        return user;
     }
 
     /// <summary>Signs in, the dog binds itself, and UIHome's polls have read its binding and power.</summary>

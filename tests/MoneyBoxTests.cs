@@ -12,26 +12,10 @@ using Xunit;
 /// </summary>
 public class MoneyBoxTests
 {
-    static int nextPhone = new System.Random().Next(0, 50000000);
-
     /// <summary>Registers a new phone on the server, signs it in with an SMS code; returns the account id.</summary>
     static string SignIn()
     {
-        string phone = "137" + (nextPhone++).ToString("D8");
-        App.State.Register(phone, App.State.SendCode(phone));
-        App.Start();
-        App.Tap("UILogin_First/OperationPan/btnOk");
-        if (App.MessageBox != null)
-        {
-            App.Tap("UIMessageBox/Btns/RightBtn");
-        }
-        App.Tap("UILogin_Start/OperationPan/btnLogin");
-        App.Type("UILogin_Other/InputPhoneNum", phone);
-        App.Tap("UILogin_Other/ButtonVerify");
-        App.Type("UILogin_Other/InputVerification", App.State.CodeFor(phone));
-        App.Tap("UILogin_Other/ButtonOK");
-        App.Wait(1.6f);
-        return App.State.FindByPhone(phone).Id;
+        return App.SignIn();
     }
 
     static void OpenMain()

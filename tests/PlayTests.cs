@@ -10,28 +10,10 @@ using Xunit;
 /// <summary>Playing with the bound dog: tricks, songs, spoken content, feeding, company, live video, guard mode, snapshots.</summary>
 public class PlayTests
 {
-    static readonly System.Random random = new System.Random();
-
     /// <summary>A new user whose dog is bound, logged in through the app's own windows: the home screen shows.</summary>
     static string HomeWithDog()
     {
-        string phone;
-        do
-        {
-            phone = "137" + random.Next(0, 100000000).ToString("D8");
-        }
-        while (App.State.FindByPhone(phone) != null);
-        string userId = App.State.Register(phone, App.State.SendCode(phone)).Id;
-        App.State.BindDog("ssid=Home&pwd=x&userId=" + userId);
-        App.Start();
-        App.Tap("UILogin_First/OperationPan/btnOk");
-        App.Tap("UILogin_Start/OperationPan/btnLogin");
-        App.Type("UILogin_Other/InputPhoneNum", phone);
-        App.Type("UILogin_Other/InputVerification", App.State.SendCode(phone));
-        App.Tap("UILogin_Other/ButtonOK");
-        App.Wait(2);
-        Assert.True(App.Shows("UIHome"));
-        return userId;
+        return App.SignIn(id => App.State.BindDog("ssid=Home&pwd=x&userId=" + id));
     }
 
     /// <summary>The commands the user's dog was given, oldest first.</summary>
