@@ -2,13 +2,15 @@ using UnityEngine;
 using TinyFrameWork;
 
 /// <summary>
-/// Message identity, type and tag passed to gesture password confirmation.
+/// Message identity, type, value and tag passed to gesture password confirmation.
 /// </summary>
 public class ContextGestureConfirm : BaseWindowContextData
 {
 	public string msgId { get; set; }
 
 	public PiggybankMsgType msgType { get; set; }
+
+	public int msgValue { get; set; }
 
 	public string password { get; set; }
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using TinyFrameWork;
 
 /// <summary>
-/// Like ContextGestureSet, but also carries msgValue, an integer value for the message.
+/// Like ContextGestureSet: the message's identity, type, integer value and tag.
 /// </summary>
 public class ContextGestureInput : BaseWindowContextData
 {

@@ -2,13 +2,15 @@ using UnityEngine;
 using TinyFrameWork;
 
 /// <summary>
-/// Message identity, type and tag passed on when setting a gesture password.
+/// Message identity, type, value and tag passed on when setting a gesture password.
 /// </summary>
 public class ContextGestureSet : BaseWindowContextData
 {
     public string msgId { get; set; }
 
     public PiggybankMsgType msgType { get; set; }
+
+    public int msgValue { get; set; }
 
     public string password { get; set; }
 

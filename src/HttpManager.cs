@@ -854,6 +854,7 @@ public class HttpManager : MonoBehaviour
                 if (err == 0)
                 {
                     Debuger.Log("SeT watch time succ");
+                    SetWatchdogStatus(1);
 
                 }
                 else
@@ -1666,6 +1667,7 @@ public class HttpManager : MonoBehaviour
                 int err = Utils.ReadJsonInt(json, "errcode");
                 if (err == 200)
                 {
+                    GameData.useInfo.gesturePass = gesturePass;
                     Facade.Instance.SendMessageCommand("SetGesturePasswordSucc");
                 }
                 else

@@ -9,6 +9,7 @@ public struct RandomItem<T>
     List<T> objs;
     List<T> buffer;
     List<float> probs;
+    List<float> probBuffer;
 
     public float total;
     bool canRepeat;
@@ -20,6 +21,7 @@ public struct RandomItem<T>
 		// Without repeats, buffer holds the full set so objs can be refilled once drawn empty.
 		this.buffer = canRepeat ? null : new List<T>(objs);
 		this.probs = useChance ? new List<float>() : null;
+		this.probBuffer = canRepeat || !useChance ? null : new List<float>();
         this.total = 0.0f;
     }
 
@@ -30,6 +32,7 @@ public struct RandomItem<T>
 		this.objs = useChance ? new List<T>() : new List<T>(items);
 		this.buffer = canRepeat ? null : new List<T>(objs);
 		this.probs = useChance ? new List<float>() : null;
+		this.probBuffer = canRepeat || !useChance ? null : new List<float>();
 		this.total = 0.0f;
 	}
 
@@ -53,6 +56,7 @@ public struct RandomItem<T>
 			if (!canRepeat)
 			{
 				buffer.Add(item);
+				probBuffer.Add(chance);
 			}
         }
     }
@@ -63,6 +67,15 @@ public struct RandomItem<T>
 		if (!canRepeat && objs.Count == 0)
 		{
 			objs.AddRange(buffer);
+			if (probs != null)
+			{
+				probs.AddRange(probBuffer);
+				total = 0.0f;
+				foreach (float p in probBuffer)
+				{
+					total += p;
+				}
+			}
 		}
 
 		T result;

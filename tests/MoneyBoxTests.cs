@@ -41,10 +41,10 @@ public class MoneyBoxTests
         }
     }
 
-    /// <summary>The gesture pad's message with the drawn pattern.</summary>
+    /// <summary>A finger drawn over the gesture pad's points, e.g. "1235".</summary>
     static void Draw(string pattern)
     {
-        Facade.Instance.SendMessageCommand(ConstDefineGM2.GesturePwdComplete, pattern);
+        Assert.True(Player.Swipe(Array.ConvertAll(pattern.ToCharArray(), c => "GestureContainer/" + c)));
         App.Wait(0.3f);
     }
 
@@ -272,6 +272,8 @@ public class MoneyBoxTests
         Assert.True(Player.Pick("Expend/PopupList", DateTime.Now.AddMonths(-2).ToString("yyyy/MM")));
         App.Wait(0.3f);
         Assert.Equal("-12", App.Label("Expend/LabelTotal"));
+        Assert.Null(Player.Find("Expend/Tween/ScrollView/Table/BillItem/LabelMoney"));
+        App.Tap("Expend/LabelDetail");
         Assert.Equal("-12", App.Label("Expend/Tween/ScrollView/Table/BillItem/LabelMoney"));
 
         App.Tap("OperationPan/ButtonResetLimit");
@@ -513,9 +515,22 @@ public class MoneyBoxTests
         Draw("9999");
         Assert.Equal("手势密码错误", App.MessageBox);
         Assert.Equal(0, Read(id, b => b.Balance));
-        Draw("1235");
+        Draw("12355");
         Assert.Equal("45 洗碗", Read(id, b => b.Balance + " " + b.Bills[b.Bills.Count - 1].Tag));
         Assert.False(App.Shows("UIGesturePwd_Input"));
+
+        // A new pattern set from the input window confirms the request it came from.
+        App.State.RequestMoney(id, "pay", 45);
+        OpenMain();
+        App.Tap("UIMessagePayItem/TagTable/tag2");
+        App.Tap("UIMessagePayItem/ButtonAgree");
+        App.Tap("GestureContainer/ButtonModify");
+        Draw("2468");
+        Draw("2468");
+        Assert.Equal("2468", Read(id, b => b.GesturePass));
+        Assert.True(App.Shows("UIGesturePwd_Input"));
+        Draw("2468");
+        Assert.Equal("90 洗碗", Read(id, b => b.Balance + " " + b.Bills[b.Bills.Count - 1].Tag));
         App.NoErrors();
     }
 }

@@ -7,8 +7,8 @@ namespace TinyFrameWork
     public static class GameUtility
     {
         /// <summary>
-        /// The child of that name at any depth, or at that slash path. The existing children are
-        /// walked first; only then is the root asked with Find (which a placeholder answers).
+        /// The child of that name at any depth, or at that slash path. The children are walked
+        /// depth first; a name not found among them is then looked up from the root with Find.
         /// </summary>
         public static Transform FindDeepChild(GameObject root, string childName)
         {

@@ -51,7 +51,7 @@ namespace TinyFrameWork
                 return window;
             }
             GameObject prefab = Resources.Load("UIPrefab/" + PrefabName(id)) as GameObject;
-            // GetComponents, since a placeholder's GetComponent would add the base class to it.
+            // An id whose prefab carries no window script has no window.
             if (prefab == null || prefab.GetComponents<UIWindowBase>().Length == 0)
             {
                 Debug.LogError("No window for " + id);

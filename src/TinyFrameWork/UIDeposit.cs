@@ -264,8 +264,11 @@ namespace TinyFrameWork
                 case "UserInfoUpdate":
                     UpdateWindow();
                     break;
-                // The new term and rate come back with the user data, which redraws the window.
+                // The new term and rate come back with the user data, which redraws the detail
+                // view shown again here.
                 case "ModifyInteresetSucc":
+                    objDetail.SetActive(true);
+                    objModify.SetActive(false);
                     HttpManager.Instance.Ask_User_Data(GameData.useInfo.accid);
                     break;
 

@@ -51,10 +51,10 @@ namespace TinyFrameWork
 
             proDownload= GameUtility.FindDeepChild<UIProgressBar>(gameObject,"Center/pro");
 
-            // 关闭提示框
+            // 关闭下载框
             UIEventListener.Get(btnClose).onClick = delegate (GameObject go)
             {
-                UICenterMasterManager.Instance.CloseMessageBox(null);
+                UICenterMasterManager.Instance.HideWindow(WindowID.WindowID_Download);
             };
         }
 

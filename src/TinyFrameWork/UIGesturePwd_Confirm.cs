@@ -40,6 +40,7 @@ namespace TinyFrameWork
             maskBlur = GameUtility.FindDeepChild<UITexture>(this.gameObject, "maskBlur");
 
             UIEventListener.Get(buttonBack).onClick = BackWindow;
+            GameUtility.FindDeepChild(this.gameObject, "GestureContainer").gameObject.AddComponent<GesturePad>();
         }
 
         protected override void InitWindowCoreData()
@@ -101,6 +102,7 @@ namespace TinyFrameWork
                         ContextGestureInput contextData = new ContextGestureInput();
                         contextData.msgId = contextGesture.msgId;
                         contextData.msgType = contextGesture.msgType;
+                        contextData.msgValue = contextGesture.msgValue;
                         contextData.tagString = contextGesture.tagString;
 
                         showData.contextData = contextData;

@@ -39,6 +39,7 @@ namespace TinyFrameWork
 
             UIEventListener.Get(buttonModify).onClick = EnterGestureSetView;
             UIEventListener.Get(buttonBack).onClick = BackWindow;
+            GameUtility.FindDeepChild(this.gameObject, "GestureContainer").gameObject.AddComponent<GesturePad>();
         }
 
         /// <summary>
@@ -54,6 +55,7 @@ namespace TinyFrameWork
             {
                 contextData.msgId = context.msgId;
                 contextData.msgType = context.msgType;
+                contextData.msgValue = context.msgValue;
                 contextData.password = context.password;
                 contextData.tagString = context.tagString;
 

@@ -41,6 +41,7 @@ namespace TinyFrameWork
             maskBlur = GameUtility.FindDeepChild<UITexture>(this.gameObject, "maskBlur");
 
             UIEventListener.Get(buttonBack).onClick = BackWindow;
+            GameUtility.FindDeepChild(this.gameObject, "GestureContainer").gameObject.AddComponent<GesturePad>();
 
         }
 
@@ -87,6 +88,7 @@ namespace TinyFrameWork
                         {
                             contextData.msgId = context.msgId;
                             contextData.msgType = context.msgType;
+                            contextData.msgValue = context.msgValue;
                             contextData.tagString = context.tagString;
                         }
 

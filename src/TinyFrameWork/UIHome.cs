@@ -257,7 +257,7 @@ namespace TinyFrameWork
 
                 case "getBindingMachineSucc":
                     UpdateBindInfo();
-                    UpdateMachineOnlineAndPowerInfo(true);
+                    UpdateMachineOnlineAndPowerInfo(GameData.bindDogMachineCode != "" && GameData.bindDogMachineCode != "null");
                     break;
                 case "LiveControlSucc":
                     {

@@ -34,6 +34,8 @@ namespace TinyFrameWork
 
 		bool petTogValue = false;
 		bool familyTogValue = false;
+		// Set while UpdateAccompany shows the server's mode, which must not be sent back.
+		bool showingServerMode = false;
 
 
 
@@ -135,7 +137,7 @@ namespace TinyFrameWork
         /// <summary>
         /// Change handler for cbFamily and cbPet, read through UIToggle.current. Checking a toggle
         /// hides its Background sprite and sends FAMILY or PET. Unchecking shows the sprite again
-        /// and sends NONE.
+        /// and sends NONE. Nothing is sent while UpdateAccompany shows the server's mode.
         /// </summary>
         public void AccompanyChange()
         {
@@ -147,14 +149,14 @@ namespace TinyFrameWork
                     familyTogValue = true;
                     petTogValue = false;
                     GameUtility.FindDeepChild(UIToggle.current.gameObject,"Background").GetComponent<UISprite>().enabled = false;
-                    HttpManager.Instance.SetAccompanyType("FAMILY");
+                    if (!showingServerMode) HttpManager.Instance.SetAccompanyType("FAMILY");
                 }
                 else if (UIToggle.current.name == "cbPet")
                 {
                     familyTogValue = false;
                     petTogValue = true;
                     GameUtility.FindDeepChild(UIToggle.current.gameObject, "Background").GetComponent<UISprite>().enabled = false;
-                    HttpManager.Instance.SetAccompanyType("PET");
+                    if (!showingServerMode) HttpManager.Instance.SetAccompanyType("PET");
                 }
             }
             else
@@ -166,7 +168,7 @@ namespace TinyFrameWork
                     petTogValue = false;
                     familyTogValue = false;
                     GameUtility.FindDeepChild(UIToggle.current.gameObject, "Background").GetComponent<UISprite>().enabled = true;
-                    HttpManager.Instance.SetAccompanyType("NONE");
+                    if (!showingServerMode) HttpManager.Instance.SetAccompanyType("NONE");
                 }
             }
             
@@ -200,6 +202,7 @@ namespace TinyFrameWork
         /// </summary>
         void UpdateAccompany()
         {
+            showingServerMode = true;
 
             if (GameData.accompanyType == "FAMILY")
             {
@@ -216,6 +219,7 @@ namespace TinyFrameWork
                 togs[1].value = false;
                 togs[0].value = false;
             }
+            showingServerMode = false;
         }
 
 		public override void OnMessage (IMessage message)

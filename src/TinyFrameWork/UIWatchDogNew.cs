@@ -387,8 +387,8 @@ namespace TinyFrameWork
 
         void SwitchWatchDog(GameObject o)
         {
-            // Status 0 means watching is off, so the switch sends the schedule and turns it on;
-            // any other status turns it off.
+            // Status 0 means watching is off, so the switch sends the schedule, which turns it on
+            // once accepted; any other status turns it off.
             if (GameData.watchStatus == 0)
             {
                 Debuger.Log("xxxxxxxxxxcurrent timeType" + currentTimeType);
@@ -421,12 +421,6 @@ namespace TinyFrameWork
                     downTime = tempDownTime.ToString("HH:mm");
                     HttpManager.Instance.SetWatchdogTime(currentTimeType, upTime, downTime);
                 }
-
-
-                // The schedule is sent before the status is turned on.
-                HttpManager.Instance.SetWatchdogStatus(1);
-
-
             }
             else
             {

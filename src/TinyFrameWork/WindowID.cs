@@ -75,7 +75,7 @@ namespace TinyFrameWork
         NormalNavigation,
     }
 
-    /// <summary>What blocks touches behind the window; the player delivers taps by path, so it is kept as a value.</summary>
+    /// <summary>What blocks touches behind the window.</summary>
     public enum UIWindowColliderMode
     {
         None,

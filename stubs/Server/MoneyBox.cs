@@ -48,16 +48,23 @@ namespace ServerStandIn
             get { return GoalValue > 0 && Balance >= GoalValue ? 1 : 0; }
         }
 
-        /// <summary>The end of a term of the given type that starts at <paramref name="from"/>.</summary>
+        /// <summary>
+        /// The end of a term of the given type that starts at <paramref name="from"/>, at 20:00 local
+        /// time on the day the app names for the payout: the coming Sunday (a week on when that is
+        /// already past), the 16th or the 1st of the next month.
+        /// </summary>
         public static long TermEnd(long from, int type)
         {
-            DateTimeOffset t = DateTimeOffset.FromUnixTimeSeconds(from);
+            DateTime t = DateTimeOffset.FromUnixTimeSeconds(from).LocalDateTime;
+            DateTime end;
             switch (type)
             {
-                case 1: return t.AddDays(7).ToUnixTimeSeconds();
-                case 2: return t.AddDays(15).ToUnixTimeSeconds();
-                default: return t.AddMonths(1).ToUnixTimeSeconds();
+                case 1: end = t.Date.AddDays((7 - (int)t.DayOfWeek) % 7); break;
+                case 2: end = t.Date.AddDays(16 - t.Day).AddMonths(1); break;
+                default: end = t.Date.AddDays(1 - t.Day).AddMonths(1); break;
             }
+            end = end.AddHours(20);
+            return new DateTimeOffset(end > t ? end : end.AddDays(7)).ToUnixTimeSeconds();
         }
 
         /// <summary>Pays the interest of every term that ended by <paramref name="now"/>.</summary>

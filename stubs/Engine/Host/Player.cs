@@ -193,6 +193,28 @@ namespace EngineHost
             return true;
         }
 
+        /// <summary>
+        /// A finger drawn across objects: a press on the first, a drag over each next one and the
+        /// release, as NGUI's camera sends them. False when one of them is not there.
+        /// </summary>
+        public static bool Swipe(params string[] paths)
+        {
+            GameObject[] objects = paths.Select(Find).ToArray();
+            int missing = Array.IndexOf(objects, null);
+            if (objects.Length == 0 || missing >= 0)
+            {
+                Out.WriteLine("swipe: nothing at " + (missing >= 0 ? paths[missing] : "(no path)"));
+                return false;
+            }
+            objects[0].SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            foreach (GameObject go in objects.Skip(1))
+            {
+                go.SendMessage("OnDragOver", objects[0], SendMessageOptions.DontRequireReceiver);
+            }
+            objects[0].SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            return true;
+        }
+
         public static bool Type(string path, string text)
         {
             GameObject go = Find(path);
@@ -328,6 +350,9 @@ namespace EngineHost
                 case "type":
                     Type(first, second);
                     break;
+                case "swipe":
+                    Swipe(rest.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+                    break;
                 case "drag":
                     Drag(first, second.Trim());
                     break;
@@ -368,7 +393,7 @@ namespace EngineHost
                     QuitRequested = true;
                     return false;
                 default:
-                    Out.WriteLine("unknown command: " + cmd + " (tap, type, drag, center, pick, key, native, tilt, wait, show, quit)");
+                    Out.WriteLine("unknown command: " + cmd + " (tap, swipe, type, drag, center, pick, key, native, tilt, wait, show, quit)");
                     break;
             }
             return true;
@@ -394,7 +419,8 @@ namespace EngineHost
 
             Stopwatch clock = Stopwatch.StartNew();
             double next = 0;
-            float waitUntil = 0;
+            // The first command waits for the start's first frames, in which the first window shows.
+            float waitUntil = 0.5f;
             while (!QuitRequested)
             {
                 if (Time.time >= waitUntil && lines.TryTake(out string line))

@@ -1,6 +1,7 @@
 // Stand-in for NGUI's UIEventListener: the per-object touch callbacks. The player's "tap" sends
 // OnPress(true), OnPress(false) and OnClick, as NGUI's camera does; its "drag" sends OnPress,
-// OnDragStart and OnDragEnd to the item and OnDrop to the surface (see UIDragDropItem).
+// OnDragStart and OnDragEnd to the item and OnDrop to the surface (see UIDragDropItem); its
+// "swipe" sends OnPress to the first object and OnDragOver to each next one.
 using UnityEngine;
 
 public class UIEventListener : MonoBehaviour
@@ -80,6 +81,14 @@ public class UIEventListener : MonoBehaviour
         }
     }
 
+    void OnDragOver(GameObject dragged)
+    {
+        if (onDragOver != null)
+        {
+            onDragOver(gameObject);
+        }
+    }
+
     void OnDrop(GameObject dragged)
     {
         if (onDrop != null)
@@ -98,6 +107,6 @@ public class UIEventListener : MonoBehaviour
 
     protected internal override string Describe()
     {
-        return onClick != null ? "[tap]" : null;
+        return onClick != null ? "[tap]" : onDragOver != null ? "[swipe]" : null;
     }
 }

@@ -259,6 +259,10 @@ namespace UnityEngine
             return list.ToArray();
         }
 
+        /// <summary>
+        /// The components it has; a placeholder grows none here, so the window framework's check
+        /// for a window script refuses a prefab without one.
+        /// </summary>
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();

@@ -210,7 +210,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The placeholder prefab for a path: one per path, out of the scene. The app's prefabs
+        /// The placeholder prefab for a path: one per path, out of the scene, carrying the app's
+        /// script of its name or of its name after "UI" (BillItem's UIBillItem). The app's prefabs
         /// are in its UIPrefab folder (every window and row it loads is there); a path elsewhere
         /// names no prefab and loads null, as in Unity.
         /// </summary>
@@ -225,7 +226,7 @@ namespace UnityEngine
                 string name = Path.GetFileName(path);
                 go = new GameObject(name, true);
                 go.placeholder = true;
-                Type script = ScriptNamed(name);
+                Type script = ScriptNamed(name) ?? ScriptNamed("UI" + name);
                 if (script != null)
                 {
                     go.AddComponent(script);

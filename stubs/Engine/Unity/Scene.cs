@@ -3,6 +3,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -52,12 +54,30 @@ namespace UnityEngine
             return path;
         }
 
+        /// <summary>A blank child of a placeholder, hidden when it is one of the prefabs' hidden panels.</summary>
         internal static Transform NewPlaceholderChild(Transform parent, string name)
         {
             GameObject child = new GameObject(name, parent.gameObject.isAsset);
             child.placeholder = true;
             child.transform.AttachTo(parent);
+            string path = name;
+            for (Transform t = parent; !ReferenceEquals(t, null) && t.gameObject.placeholder; t = t.parent)
+            {
+                path = t.name.Replace("(Clone)", "") + "/" + path;
+            }
+            if (hiddenPanels.Contains(path))
+            {
+                child.SetActive(false);
+            }
             return child.transform;
+        }
+
+        static readonly HashSet<string> hiddenPanels = ReadHiddenPanels();
+
+        static HashSet<string> ReadHiddenPanels()
+        {
+            using StreamReader reader = new StreamReader(typeof(Scene).Assembly.GetManifestResourceStream("HiddenPanels.txt"));
+            return new HashSet<string>(reader.ReadToEnd().Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")));
         }
 
         // ---- script calls ----
