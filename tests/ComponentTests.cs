@@ -283,6 +283,8 @@ public class ComponentTests
             HashSet<string> drawn = new HashSet<string> { weighted.GetItem(), weighted.GetItem(), weighted.GetItem() };
             Assert.Equal(new HashSet<string> { "a", "b", "c" }, drawn);
             Assert.True(weighted.IsEmpty());
+            // The next round draws each item once again.
+            Assert.Equal(drawn, new HashSet<string> { weighted.GetItem(), weighted.GetItem(), weighted.GetItem() });
             int r = MyRandom.Range(5, 8);
             Assert.InRange(r, 5, 7);
         }

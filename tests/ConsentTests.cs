@@ -1,3 +1,6 @@
+using System;
+using System.Diagnostics;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -18,6 +21,25 @@ public class ConsentTests
         Assert.False(App.Shows("UILogin_First"));
         Assert.True(App.Shows("UILogin_Start"));
         App.NoErrors();
+    }
+
+    [Fact]
+    public void APipedSessionFindsTheFirstScreen()
+    {
+        ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "App.dll"))
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+        };
+        start.Environment["APP_DATA_DIR"] = Directory.CreateTempSubdirectory("app-tests").FullName;
+        start.Environment["http_proxy"] = App.Server.ProxyUrl;
+        using Process program = Process.Start(start);
+        program.StandardInput.Write("tap btnOk\nwait 1\nshow\nquit\n");
+        program.StandardInput.Close();
+        string said = program.StandardOutput.ReadToEnd();
+        program.WaitForExit();
+        Assert.DoesNotContain("tap: nothing", said);
+        Assert.Contains("UILogin_Start/OperationPan/btnLogin", said);
     }
 
     [Fact]

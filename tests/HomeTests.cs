@@ -252,6 +252,8 @@ public class HomeTests : IDisposable
         App.Tap("UISetting/OperationPan/btnBack");
         Assert.True(App.Shows("UIHome"));
         Assert.NotNull(Player.Find("UIHome/OperationPan/UnBindContainer/btnBind"));
+        App.Wait(6);
+        Assert.Equal("unbound unbound", Sprite("UIHome/OperationPan/IconOnline") + " " + Sprite("UIHome/OperationPan/IconPower"));
         App.NoErrors();
     }
 

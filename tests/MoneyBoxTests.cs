@@ -103,6 +103,7 @@ public class MoneyBoxTests
         Assert.Equal("手势密码已于[ffcc00]2026/01/02/10[-]重置", App.Label("UIMessageGestureItem/LabelDesc"));
         Assert.Equal(4, Player.Find("UIMain/OperationPan/ScrollView/Grid").transform.childCount);
         Assert.Null(Player.Find("Grid/UIMessageEmptyItem"));
+        Assert.Equal("", string.Join(" ", Array.FindAll(new[] { "WifiContainer", "WifiSettingContainer", "InputTagContainer" }, p => App.Screen.Contains(p))));
         App.NoErrors();
     }
 
@@ -338,6 +339,7 @@ public class MoneyBoxTests
         Assert.Equal("半个月", App.Label("Mid/Detail/LabelDepositTime"));
         Assert.Equal("5", App.Label("Mid/Detail/LabelInterestRate"));
         Assert.Equal("10", App.Label("Top/LabelInterest"));
+        Assert.Null(Player.Find("Mid/Modify/ButtonConfirm"));
 
         App.Tap("Bottom/ButtonHistory");
         Assert.Equal("200", App.Label("StoreRecordItem/LabelPrincipal"));
@@ -349,9 +351,14 @@ public class MoneyBoxTests
         App.Type("Mid/Modify/InputRate", "8");
         App.Tap("Mid/Modify/ButtonConfirm");
         Assert.Equal("3 8", Read(id, b => b.InterestType + " " + b.InterestRate));
+        // The term ends on the day UIBill names for the payout, the 1st of next month at 20:00.
+        DateTime first = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
+        Assert.Equal(new DateTimeOffset(first.AddMonths(1).AddHours(20)).ToUnixTimeSeconds(), Read(id, b => b.Deadline));
         left = Read(id, b => b.Deadline) - ServerState.Now;
         Assert.InRange(Seconds(App.Label("Top/LabelTime")), left - 3, left + 1);
         Assert.Equal("16", App.Label("Top/LabelInterest"));
+        Assert.Equal("一个月 8", App.Label("Mid/Detail/LabelDepositTime") + " " + App.Label("Mid/Detail/LabelInterestRate"));
+        Assert.Null(Player.Find("Mid/Modify/ButtonConfirm"));
         App.NoErrors();
     }
 
@@ -391,6 +398,7 @@ public class MoneyBoxTests
         Assert.Equal("自行车 50 40", App.Label("UIGoal_Detail/ContentBg/Label") + " "
             + App.Label("UIGoal_Detail/GoalMoneyBg/Label") + " " + App.Label("UIGoal_Detail/MoneyBg/Label"));
         Assert.NotNull(Player.Find("UIGoal_Detail/ButtonCancel"));
+        Assert.Null(Player.Find("CompleteContainer/LabelDesc"));
         App.Tap("UIGoal_Detail/ButtonCancel");
         Assert.Equal(0, Read(id, b => b.GoalValue));
         Assert.True(App.Shows("UIGoal_Setting"));

@@ -212,6 +212,19 @@ public class PlayTests
         App.Tap("UIPlay/OperationPan/cbPet");
         Assert.Equal("NONE", DogOf(user).AccompanyType);
         Assert.True(Player.Find("UIPlay/OperationPan/cbPet/Background").GetComponent<UISprite>().enabled);
+
+        // Shown again, the screen takes the server's mode and sends none back.
+        App.Tap("UIPlay/OperationPan/cbFamily");
+        lock (App.State.Sync)
+        {
+            DogOf(user).AccompanyType = "PET";
+        }
+        int sent = Commands(user).Count;
+        UICenterMasterManager.Instance.ShowWindow(WindowID.WindowID_Play);
+        App.Wait(0.5f);
+        Assert.Equal(sent, Commands(user).Count);
+        Assert.True(Player.Find("UIPlay/OperationPan/cbPet").GetComponent<UIToggle>().value);
+        Assert.False(Player.Find("UIPlay/OperationPan/cbFamily").GetComponent<UIToggle>().value);
         App.NoErrors();
     }
 
@@ -327,6 +340,18 @@ public class PlayTests
         App.Wait(0.5f);
         Assert.Equal(0, DogOf(user).WatchOn);
         Assert.Equal("守护模式已关闭", App.MessageBox);
+        App.Tap("UIMessageBox/Btns/CenterBtn");
+
+        // A new schedule is named by the box that turns guarding on.
+        App.Tap("EveryContainer/u_h");
+        App.Wait(1);
+        Player.Center("HourContainer/ScrollView/Wrap/21");
+        Player.Center("MinContainer/ScrollView/Wrap/0");
+        App.Tap("UITimePicker/ButtonOK");
+        App.Tap("UIWatchDogNew/OperationPan/ButtonSwitch");
+        App.Wait(0.5f);
+        Assert.Equal("EVERY_DAY 21:00 06:30", DogOf(user).WatchTimeType + " " + DogOf(user).WatchBegin + " " + DogOf(user).WatchEnd);
+        Assert.Contains("21:00", App.MessageBox);
         App.NoErrors();
     }
 
@@ -349,6 +374,17 @@ public class PlayTests
         Assert.True(Active("EveryContainer/select"));
         App.Tap("UIWatchDogNew/OperationPan/PeriodContainer");
         Assert.True(Active("PeriodContainer/select"));
+
+        // A period that ends before it starts is refused, and guarding stays off.
+        App.Tap("PeriodContainer/b_d");
+        App.Wait(1);
+        Player.Center("YearContainer/ScrollView/Wrap/2023");
+        App.Tap("UITimePicker/ButtonOK");
+        App.Tap("UIWatchDogNew/OperationPan/ButtonSwitch");
+        App.Wait(0.5f);
+        Assert.Equal("结束时间要晚于开始时间", App.MessageBox);
+        Assert.Equal(0, DogOf(user).WatchOn);
+        App.Wait(2);
 
         // The day wheel follows the year and month: February has 29 days in 2024, 28 in 2025.
         App.Tap("PeriodContainer/b_d");

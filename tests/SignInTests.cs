@@ -80,6 +80,9 @@ public class SignInTests
         Assert.Equal(1f, Player.Find("UIDownload/Center/pro").GetComponent<UIProgressBar>().value);
         byte[] kept = File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "fungo.apk"));
         Assert.Equal(Images.Package(App.Server.Settings), kept);
+        App.Tap("UIDownload/Btns/Close");
+        App.Wait(1);
+        Assert.False(App.Shows("UIDownload"));
         App.NoErrors();
     }
 
