@@ -350,7 +350,7 @@ public class PlayTests
         App.Tap("UITimePicker/ButtonOK");
         App.Tap("UIWatchDogNew/OperationPan/ButtonSwitch");
         App.Wait(0.5f);
-        Assert.Equal("EVERY_DAY 21:00 06:30", DogOf(user).WatchTimeType + " " + DogOf(user).WatchBegin + " " + DogOf(user).WatchEnd);
+        Assert.Equal("EVERY_DAY 21:00 06:30", dog.WatchTimeType + " " + dog.WatchBegin + " " + dog.WatchEnd);
         Assert.Contains("21:00", App.MessageBox);
         App.NoErrors();
     }
