@@ -218,7 +218,10 @@ public class BillTest : MonoBehaviour
                 }
             }
 
-            notExistInTotalList.Add(fahuoList[i]);
+            if (!existInTotalList.Contains(fahuoList[i]))
+            {
+                notExistInTotalList.Add(fahuoList[i]);
+            }
         }
 
         Debug.Log("在总表里的有" + existInTotalList.Count);

@@ -73,7 +73,7 @@ public class HttpHelperItem : MonoBehaviour
             if (request.isDone && string.IsNullOrEmpty(request.error)) {
                 if (responseType == ResponseTypeInfo.BYTE) {
                     if (callback != null) {
-                        callback.Invoke(request.downloadedBytes);
+                        callback.Invoke(request.downloadHandler.data);
                     }
                 }else if(responseType == ResponseTypeInfo.TEXT) {
                     if(callback!=null){

@@ -50,13 +50,18 @@ public class InternalMsgManager : MonoBehaviour
 	void Awake ()
 	{
 		// isFirstTime is static, so only the first instance is kept across scene loads and becomes
-		// instance. Later copies still run the Android setup below.
+		// instance. Later copies are destroyed before the Android setup below.
 		if (!isFirstTime)
 		{
 			isFirstTime = true;
 			DontDestroyOnLoad(gameObject);
 			
 			instance = this;
+		}
+		else
+		{
+			Destroy(gameObject);
+			return;
 		}
 
         // jc and jo are only set on Android. OpenVideo and SetVideoParam check the platform before
@@ -205,7 +210,7 @@ public class InternalMsgManager : MonoBehaviour
             Facade.Instance.SendMessageCommand("AccIdDone", null);
             Debuger.Log("acc id send success");
         }
-        else if(msg == "sendUdpError")
+        else if(msg.StartsWith("sendUdpError"))
         {
             string netids = msg.Substring(12);
             Facade.Instance.SendMessageCommand("SendUdpFail", netids);

@@ -89,7 +89,7 @@ public class MultiLocalize : MonoBehaviour
     public void UpdateContent()
     {
         // Re-applies position, scale and alignment for the current language, with null as the
-        // content.
+        // content, which keeps the text shown.
         _UpdateContent(null);
     }
 
@@ -103,11 +103,11 @@ public class MultiLocalize : MonoBehaviour
             // is left alone.
             if (_input != null && _input.label == _lbl)
             {
-                _input.defaultText = value;
+                _input.defaultText = value ?? _input.defaultText;
             }
             else
             {
-                _lbl.text = value;
+                _lbl.text = value ?? _lbl.text;
             }
             // Labels wider than maxWidth are clamped and set to shrink, so long translations scale
             // down.

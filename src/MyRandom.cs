@@ -15,8 +15,10 @@ public class MyRandom
     private  static int GetRandomSeed()
     {
         byte[] bytes = new byte[4];
-        System.Security.Cryptography.RNGCryptoServiceProvider rng = new System.Security.Cryptography.RNGCryptoServiceProvider();
-        rng.GetBytes(bytes);
+        using (System.Security.Cryptography.RNGCryptoServiceProvider rng = new System.Security.Cryptography.RNGCryptoServiceProvider())
+        {
+            rng.GetBytes(bytes);
+        }
         int seed = BitConverter.ToInt32(bytes, 0);
         
 

@@ -36,17 +36,15 @@ public class ParticleScale : MonoBehaviour
                 shape.radius *= ScaleSize;
             }
 
-            // The magnitude of a uniform scale is ScaleSize times √3, so a ScaleSize of 2 gives
-            // about 3.46.
-            p.startSize = initialSizes[i++] * gameObject.transform.localScale.magnitude;
-            p.startSpeed*= (ScaleSize*10);
+            p.startSize = initialSizes[i++] * ScaleSize;
+            p.startSpeed*= ScaleSize;
             
             var psr = p.GetComponent<ParticleSystemRenderer>();
             
             if(!psr) continue;
             
-            psr.lengthScale = initialSizes[i++] * gameObject.transform.localScale.magnitude;
-            psr.velocityScale = initialSizes[i++] * gameObject.transform.localScale.magnitude;
+            psr.lengthScale = initialSizes[i++] * ScaleSize;
+            psr.velocityScale = initialSizes[i++] * ScaleSize;
         }
         
     }

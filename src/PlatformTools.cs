@@ -172,7 +172,7 @@ public class PlatformTools
         {
             AndroidJavaClass jc = new AndroidJavaClass("com.vallalor.dogclient.MyPluginClass");
             AndroidJavaObject jo = jc.CallStatic<AndroidJavaObject>("GetInstance", "InternalMsgManager");
-            jo.Call("SetVideoParam");
+            jo.Call("SetVideoParam", cid, user, pass);
         }
         else if (Application.platform == RuntimePlatform.IPhonePlayer)
         {

@@ -17,7 +17,7 @@ public struct RandomItem<T>
     public RandomItem(bool canRepeat, bool useChance, T[] items = null)
     {
         this.canRepeat = canRepeat;
-        this.objs = items == null ? new List<T>() : new List<T>(items);
+        this.objs = items == null || useChance ? new List<T>() : new List<T>(items);
 		// Without repeats, buffer holds the full set so objs can be refilled once drawn empty.
 		this.buffer = canRepeat ? null : new List<T>(objs);
 		this.probs = useChance ? new List<float>() : null;

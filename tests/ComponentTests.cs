@@ -90,6 +90,8 @@ public class ComponentTests
         Assert.Equal(UILabel.Overflow.ShrinkContent, label.overflowMethod);
         Assert.Equal("logo_cn", sprite.spriteName);
         Assert.Equal(120, sprite.width);
+        ml.UpdateContent();
+        Assert.Equal("余额", label.text);
 
         Listener listener = new Listener();
         FController.Instance.RegisterViewCommand(listener, "RefreshMultiLocalize");
@@ -123,6 +125,8 @@ public class ComponentTests
         Player.Frame();
         Assert.Equal("余额", field.defaultText);
         Assert.Equal("余额", label.text);
+        ml.UpdateContent();
+        Assert.Equal("余额", field.defaultText);
         App.Type("InputPhone", "138");
         MultiLocalize.Refresh();
         Assert.Equal("138", label.text);
@@ -170,14 +174,13 @@ public class ComponentTests
         shape.enabled = false;
         fx.AddComponent<ParticleScale>().ScaleSize = 2;
         fx.SetActive(true);
-        float m = new Vector3(2, 2, 2).magnitude;
         Assert.Equal(new Vector3(2, 2, 2), fx.transform.localScale);
-        Assert.Equal(m, sparkPs.startSize, 4);
-        Assert.Equal(100f, sparkPs.startSpeed, 4);
+        Assert.Equal(2f, sparkPs.startSize, 4);
+        Assert.Equal(10f, sparkPs.startSpeed, 4);
         Assert.Equal(2f, sparkPs.shape.radius, 4);
-        Assert.Equal(2 * m, sparkR.lengthScale, 4);
-        Assert.Equal(0.5f * m, sparkR.velocityScale, 4);
-        Assert.Equal(3 * m, smokePs.startSize, 4);
+        Assert.Equal(4f, sparkR.lengthScale, 4);
+        Assert.Equal(1f, sparkR.velocityScale, 4);
+        Assert.Equal(6f, smokePs.startSize, 4);
         Assert.Equal(1f, smokePs.shape.radius, 4);
 
         GameObject room = Inactive("Room");
@@ -273,6 +276,7 @@ public class ComponentTests
     public void RandomHelpersAndCrc()
     {
         Assert.Equal(0xCBF43926u, new Crc32().ComputeChecksum(Encoding.ASCII.GetBytes("123456789")));
+        HashSet<string> thirdRound = new HashSet<string>();
         for (int round = 0; round < 30; round++)
         {
             RandomItem<string> weighted = new RandomItem<string>(false, true);
@@ -285,15 +289,64 @@ public class ComponentTests
             Assert.True(weighted.IsEmpty());
             // The next round draws each item once again.
             Assert.Equal(drawn, new HashSet<string> { weighted.GetItem(), weighted.GetItem(), weighted.GetItem() });
+            thirdRound.Add(weighted.GetItem());
             int r = MyRandom.Range(5, 8);
             Assert.InRange(r, 5, 7);
         }
+        // A refilled pool draws by weight again, not always its first item.
+        Assert.Contains("b", thirdRound);
+        // Items given to a weighted pool have no weight: only the added one is drawn.
+        RandomItem<string> given = new RandomItem<string>(true, true, new[] { "x" });
+        given.AddItem("a", 1);
+        Assert.Equal("a", given.GetItem());
         RandomItem<int> plain = new RandomItem<int>(false, false, new[] { 1, 2, 3 });
         HashSet<int> once = new HashSet<int> { plain.GetItem(), plain.GetItem(), plain.GetItem() };
         Assert.Equal(3, once.Count);
         Assert.InRange(plain.GetItem(), 1, 3);
         Assert.True(MyRandom.IsToWinByPercent(100));
         Assert.False(MyRandom.IsToWinByPercent(0));
+    }
+
+    [Fact]
+    public void ByteRequestHandsBackTheReplyData()
+    {
+        App.Start();
+        object text = null, data = null;
+        HttpHelper.Request("http://pet-service.example", MethodTypeInfo.POST, null, obj => text = obj, ResponseTypeInfo.TEXT);
+        HttpHelper.Request("http://pet-service.example", MethodTypeInfo.POST, null, obj => data = obj, ResponseTypeInfo.BYTE);
+        Player.Wait(0.2f);
+        Assert.Contains("errcode", (string)text);
+        Assert.Equal(text, Encoding.UTF8.GetString(Assert.IsType<byte[]>(data)));
+        App.NoErrors();
+    }
+
+    [Fact]
+    public void PluginSendErrorIsForwardedWithItsIds()
+    {
+        App.Start();
+        Listener listener = new Listener();
+        FController.Instance.RegisterViewCommand(listener, "SendUdpFail");
+        Player.Native("InternalMsgManager", "GetInternalMsg", "sendUdpError0102");
+        Assert.Equal("0102", Assert.Single(listener.Got).Body);
+        App.NoErrors();
+    }
+
+    [Fact]
+    public void PluginTakesTheVideoSettings()
+    {
+        App.Start();
+        StringWriter console = new StringWriter();
+        TextWriter was = Console.Out;
+        Console.SetOut(console);
+        try
+        {
+            PlatformTools.SetVideoParam("cam1", "u1", "p1");
+        }
+        finally
+        {
+            Console.SetOut(was);
+        }
+        Assert.Contains("camera cam1, user u1, password p1", console.ToString());
     }
 
     [Fact]
