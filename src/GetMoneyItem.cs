@@ -20,6 +20,7 @@ public class GetMoneyItem : UIListItem, IView
         buttonAgree = GameUtility.FindDeepChild(gameObject, "ButtonAgree").gameObject;
         buttonRefuse = GameUtility.FindDeepChild(gameObject, "ButtonRefuse").gameObject;
         gesturePassword = GameUtility.FindDeepChild(gameObject, "GesturePassword").gameObject;
+        labelDesc = GameUtility.FindDeepChild<UILabel>(gameObject, "LabelDesc");
         // Click handlers are attached in Awake, so they are bound before the item is first
         // enabled.
         UIEventListener.Get(buttonAgree).onClick = AgreeMethod;

@@ -28,9 +28,9 @@ public class PiggybankInfo
 		wifiState    = Utils.ReadJsonInt(data, "wifiState");
 		JSONNode node;
 		node = data["messages"];
-		// The message list is replaced only when the reply holds a non-empty array; an absent or
-		// empty array keeps the previous messages.
-		if (node != null && node.Count > 0)
+		// The message list is replaced whenever the reply holds the array, so an empty one clears
+		// it; an absent array keeps the previous messages.
+		if (node != null)
 		{
 			messages.Clear();
 			for (int i = 0; i < node.Count; i++)
@@ -52,6 +52,7 @@ public class PiggybankInfo
 		node = data["storeList"];
 		if (node != null)
 		{
+			storeList.Clear();
 			for (int i = 0; i < node.Count; i++)
 			{
 				DepositInfo deposit = new DepositInfo();

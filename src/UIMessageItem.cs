@@ -82,6 +82,9 @@ public class UIMessageItem : UIListItem, IView
             Debuger.Log("MessageInfo is None");
             return;
         }
+        // Answering hid the buttons; the new message is answered with them again.
+        buttonAgree.SetActive(true);
+        buttonRefuse.SetActive(true);
         UpdateItem(msgInfo);
     }
 
@@ -149,14 +152,14 @@ public class UIMessageItem : UIListItem, IView
             MessageTagItem item = Obj.GetComponent<MessageTagItem>();
             Obj.GetComponentInChildren<UILabel>().text = strs[i];
             GameUtility.FindDeepChild(Obj, "BtnDelete").gameObject.SetActive(false);
-            // Entries have the form "msgId-tag". A tag shows as selected only when its entry
-            // matches both this message's id and its tag.
+            // Entries have the form "msgId-tag". A tag shows as selected only when an entry
+            // matches both this message's id and this tag.
             string[] str = PlayerPrefsX.GetStringArray("selectTags", '|');
             for (int p = 0; p < str.Length; p++)
             {
                 string id = str[p].Split('-')[0];
                 string tag = str[p].Split('-')[1];
-                if (id == msgInfo.msgId && tag == msgInfo.tag)
+                if (id == msgInfo.msgId && tag == strs[i])
                 {
                     item.isSelect = true;
                     break;
@@ -198,12 +201,15 @@ public class UIMessageItem : UIListItem, IView
                 {
                     string id = str[p].Split('-')[0];
                     string tag = str[p].Split('-')[1];
-                    // Only an existing entry for this message is rewritten. If there is no entry,
-                    // nothing new is stored and the choice is lost on rebuild.
+                    // An existing entry for this message is rewritten; without one, one is added below.
                     if (id == msgInfo.msgId)
                     {
                         str[p] = msgInfo.msgId + "-" + o.GetComponentInChildren<UILabel>().text;
                     }
+                }
+                if (!str.Any(s => s.Split('-')[0] == msgInfo.msgId))
+                {
+                    str = str.Concat(new[] { msgInfo.msgId + "-" + o.GetComponentInChildren<UILabel>().text }).ToArray();
                 }
                 PlayerPrefsX.SetStringArray("selectTags", '|', str);
             };
@@ -333,7 +339,8 @@ public class UIMessageItem : UIListItem, IView
         switch (message.Name)
         {
 
-            case "UpdataTag": StartCoroutine(FillTagTable()); break;
+            // Only a Pay row shows the tag table.
+            case "UpdataTag": if (msgInfo != null && msgInfo.type == PiggybankMsgType.Pay) StartCoroutine(FillTagTable()); break;
 
 
         }

@@ -170,6 +170,12 @@ public class MoneyBoxTests
         Assert.Equal(new[] { "洗碗", "洗碗" }, RowLabels("TagTable/tag1/Label"));
         Assert.Equal(new[] { "浇花", "浇花" }, RowLabels("TagTable/tag2/Label"));
         Assert.Equal(new[] { "洗碗", "浇花", "做饭", "扫地" }, PlayerPrefsX.GetStringArray("tag", '|'));
+
+        // A tag picked on the first row leaves the second row's own pick, which its approval sends.
+        Player.Find("UIMain/OperationPan/ScrollView/Grid").transform.GetChild(0).name = "FirstPayItem";
+        App.Tap("FirstPayItem/TagTable/tag3");
+        App.Tap("UIMessagePayItem/ButtonAgree");
+        Assert.Equal("6 洗碗", Read(id, b => b.Bills[b.Bills.Count - 1].Value + " " + b.Bills[b.Bills.Count - 1].Tag));
         App.NoErrors();
     }
 

@@ -13,7 +13,7 @@ namespace TinyFrameWork
         private GameObject buttonAgree;
         private GameObject buttonRefuse;
         /// <summary>
-        /// Message names handled by OnMessage. The same list is registered in Start and removed in
+        /// Message names handled by OnMessage. The same list is registered in OnEnable and removed in
         /// OnDisable.
         /// </summary>
         List<string> messageList = new List<string>() { "RefreshMultiLocalize" };
@@ -33,7 +33,7 @@ namespace TinyFrameWork
 
         }
 
-        void Start()
+        void OnEnable()
         {
 
             FController.Instance.RegisterViewCommand(this, messageList.ToArray());

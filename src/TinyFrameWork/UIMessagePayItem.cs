@@ -45,9 +45,11 @@ namespace TinyFrameWork
             tensCOC = GameUtility.FindDeepChild<UICenterOnChild>(this.gameObject, "MoneySV/tensSV/wrap");
             handredsCOC = GameUtility.FindDeepChild<UICenterOnChild>(this.gameObject, "MoneySV/handredsSV/wrap");
 
+            // Each row's tags are a radio group of their own, so a pick on one row leaves the others.
             for (int i = 0; i < TAG_COUNT; i++)
             {
                 tagToggles[i] = GameUtility.FindDeepChild<UIToggle>(this.gameObject, "TagTable/tag" + (i + 1));
+                tagToggles[i].group = GetInstanceID();
             }
 
             UIEventListener.Get(buttonAgree).onClick = AgreeReq;
@@ -83,13 +85,13 @@ namespace TinyFrameWork
             value = int.Parse(handredsCOC.centeredObject.name + tensCOC.centeredObject.name + unitsCOC.centeredObject.name);
 
             string tag = "";
-            // Reads NGUI toggle group 1. If nothing is active, the tag is empty.
-            if (UIToggle.GetActiveToggle(1) == null)
+            // Reads this row's toggle group. If nothing is active, the tag is empty.
+            if (UIToggle.GetActiveToggle(tagToggles[0].group) == null)
             {
                 tag = "";
             }
             else {
-                tag = UIToggle.GetActiveToggle(1).transform.GetComponentInChildren<UILabel>().text;
+                tag = UIToggle.GetActiveToggle(tagToggles[0].group).transform.GetComponentInChildren<UILabel>().text;
             }
 
             // With a gesture password set, approval goes through the gesture input window, which

@@ -35,10 +35,10 @@ namespace TinyFrameWork
 
 
         }
-        void Start()
+        void OnEnable()
         {
-            // Registered in Start but removed in OnDisable, so after a disable and re-enable no
-            // refresh arrives.
+            // Registered on every enable and removed on every disable, so a re-enabled row still
+            // gets the language refresh.
             FController.Instance.RegisterViewCommand(this, messageList.ToArray());
         }
         void OnDisable()
