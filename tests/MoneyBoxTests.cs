@@ -307,6 +307,21 @@ public class MoneyBoxTests
     }
 
     [Fact]
+    public void InterestIsTurnedOffBeforeAnyRateWasSet()
+    {
+        string id = SignIn();
+        OnServer(id, b => b.InterestOpen = 1);
+        OpenMain();
+        App.Tap("BoundContainer/LabelBalance");
+        App.Tap("OperationPan/ButtonResetTime");
+        App.Tap("InterestSetting/CheckboxInterest");
+        App.Tap("InterestSetting/ButtonOK");
+        Assert.Equal("修改成功", App.MessageBox);
+        Assert.Equal(0, Read(id, b => b.InterestOpen));
+        App.NoErrors();
+    }
+
+    [Fact]
     public void TheNextPayoutDateOfAWeeklyAndAMonthlyTerm()
     {
         string id = SignIn();

@@ -189,13 +189,14 @@ namespace TinyFrameWork
         }
         private void ConfirmLimitValue(GameObject o)
         {
-            // An empty or zero amount only shows the tip and sends nothing.
-            if (this.inputLimitValue.value == "" || int.Parse(this.inputLimitValue.value) == 0)
+            // An empty, non-numeric or zero amount only shows the tip and sends nothing.
+            int limit;
+            if (!int.TryParse(this.inputLimitValue.value, out limit) || limit == 0)
             {
                 UICenterMasterManager.Instance.ShowMessageBox(OTManager.Get("tips_minimumwithdraw"), 1.5f);
                 return;
             }
-            HttpManager.Instance.Modify_Limit_Value(GameData.useInfo.accid, int.Parse(this.inputLimitValue.value));
+            HttpManager.Instance.Modify_Limit_Value(GameData.useInfo.accid, limit);
         }
         private void CloseLimitSetting(GameObject o)
         {
@@ -218,8 +219,11 @@ namespace TinyFrameWork
                 pt = 3;
             }
 
-            // A checked toggle sends 0 and an unchecked one sends 1.
-            HttpManager.Instance.Modify_Default_Saving_Info(GameData.useInfo.accid, pt, int.Parse(this.inputInterestRate.value), this.interestOption.value == true ? 0 : 1);
+            // An empty or non-numeric rate (the field is greyed out while the interest is off)
+            // sends 0. A checked toggle sends 0 and an unchecked one sends 1.
+            int rate;
+            int.TryParse(this.inputInterestRate.value, out rate);
+            HttpManager.Instance.Modify_Default_Saving_Info(GameData.useInfo.accid, pt, rate, this.interestOption.value == true ? 0 : 1);
 
         }
         private void CloseInterestSetting(GameObject o)

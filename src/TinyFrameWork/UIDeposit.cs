@@ -161,25 +161,25 @@ namespace TinyFrameWork
         {
             // The term code sent is 1, 2 or 3 for the first, second or third box. These match the
             // week, half-month and month labels in UpdateWindow. If no box is checked, nothing is
-            // sent.
+            // sent. An empty or non-numeric rate sends 0.
+            int rate;
+            int.TryParse(inputRate.value, out rate);
             if(checkBox1.value == true)
             {
                 #region 发送设置请求
-                // int.Parse throws a FormatException if the rate field is empty or not a whole
-                // number.
-                HttpManager.Instance.Modify_Default_Saving_Info(GameData.useInfo.accid, 1, int.Parse(inputRate.value), 1);
+                HttpManager.Instance.Modify_Default_Saving_Info(GameData.useInfo.accid, 1, rate, 1);
                 #endregion
             }
             else if(checkBox2.value == true)
             {
                 #region 发送设置请求
-                HttpManager.Instance.Modify_Default_Saving_Info(GameData.useInfo.accid, 2, int.Parse(inputRate.value), 1);
+                HttpManager.Instance.Modify_Default_Saving_Info(GameData.useInfo.accid, 2, rate, 1);
                 #endregion
             }
             else if(checkBox3.value == true)
             {
                 #region 发送设置请求
-                HttpManager.Instance.Modify_Default_Saving_Info(GameData.useInfo.accid, 3, int.Parse(inputRate.value), 1);
+                HttpManager.Instance.Modify_Default_Saving_Info(GameData.useInfo.accid, 3, rate, 1);
                 #endregion
             }
 

@@ -439,6 +439,7 @@ namespace TinyFrameWork
             StopCoroutine("SendAccId");
             StopCoroutine("SendTime");
             StopCoroutine("MaxTimeout");
+            StopCoroutine("CheckPiggyOnline");
             StopCoroutine("ConnectingWordAnimate");
             labelConnecting.text = "";
         }
@@ -620,10 +621,10 @@ namespace TinyFrameWork
                 yield return 0;
             }
 
-            // After the loop only wifiState is checked, so a device that reports online counts as
-            // success here even if the success branch above never ran. On failure the form unlocks
-            // and offers Reset instead of Complete.
-            if (GameData.piggybankInfo.wifiState != 1)
+            // Without the full handshake and the device on line, the attempt has failed even if
+            // the device already reported online: the form unlocks and offers Reset instead of
+            // Complete.
+            if (!(isWifiInfoSend && isIDSend && GameData.piggybankInfo.wifiState == 1))
             {
                 isWifiSettingComplete = false;
                 labelFail.text = OTManager.Get("wificonnectionfialed");

@@ -20,11 +20,10 @@ namespace TinyFrameWork
         public void InitItem(int time, int principal, int interest)
         {
 
-            // "ddd" gives the short weekday name in the chosen culture. The Chinese branch puts
-            // "周" in front of it.
+            // "ddd" gives the short weekday name in the chosen culture, "周四" in Chinese.
             if (ConfigData.LANGUAGE == Language.ZH_CN)
             {
-                labelTime.text = "周" + Utils.GetTime(time.ToString()).ToString("dddMM-dd", new System.Globalization.CultureInfo("zh-cn"));
+                labelTime.text = Utils.GetTime(time.ToString()).ToString("dddMM-dd", new System.Globalization.CultureInfo("zh-cn"));
             }
             else
             {
