@@ -324,6 +324,12 @@ public class HomeTests : IDisposable
         Environment.SetEnvironmentVariable("WIFI_SSIDS", "Cafe,Home");
         App.Tap("UnBindContainer/btnBind");
         Assert.Equal("Cafe", Player.Find("UIBind/InputWifiAccEx").GetComponent<UIInput>().value);
+        App.Tap("UIBind/ButtonBack");
+
+        // A scan that finds nothing offers the networks confirmed before.
+        Environment.SetEnvironmentVariable("WIFI_SSIDS", "");
+        App.Tap("UnBindContainer/btnBind");
+        Assert.Equal("Office", Player.Find("UIBind/InputWifiAccEx").GetComponent<UIInput>().value);
         App.NoErrors();
     }
 

@@ -272,6 +272,33 @@ public class SignInTests
         App.NoErrors();
     }
 
+    /// <summary>Asks a code, leaves the window by ButtonBack while the button waits and opens it again.</summary>
+    static void LeaveDuringCountdownAndReturn(string opener, string window, string phone)
+    {
+        App.Tap(opener);
+        App.Type(window + "/InputPhoneNum", phone);
+        App.Tap(window + "/ButtonVerify");
+        App.Tap(window + "/ButtonBack");
+        App.Tap(opener);
+        Assert.True(App.Shows(window + "/ButtonVerify"));
+        App.Tap(window + "/ButtonVerify");
+    }
+
+    [Fact]
+    public void ACodeCanBeAskedAgainAfterLeavingDuringTheCountdown()
+    {
+        ToStartScreen();
+        LeaveDuringCountdownAndReturn("UILogin_Start/OperationPan/btnRegister", "UILogin_NewAccount", NewPhone());
+        Assert.Equal("59", App.Label("UILogin_NewAccount/ButtonGray/Label"));
+        App.Tap("UILogin_NewAccount/ButtonBack");
+        LeaveDuringCountdownAndReturn("UILogin_Start/OperationPan/btnLogin", "UILogin_Other", RegisteredPhone().Phone);
+        Assert.Equal("59", App.Label("UILogin_Other/ButtonGray/Label"));
+
+        UICenterMasterManager.Instance.ShowWindow(WindowID.WindowID_Login);
+        LeaveDuringCountdownAndReturn("UILogin/LabelGetBackPassword", "UILogin_GetBackPassword", RegisteredPhone().Phone);
+        App.NoErrors();
+    }
+
     // ---------------------------------------------------------------- 4. one-tap login
 
     /// <summary>The phone logged in by SMS once; the app starts again and Login is tapped.</summary>

@@ -108,7 +108,7 @@ namespace TinyFrameWork
             // The platform returns the SSIDs in one string joined by "####". Empty pieces, such as
             // those from a leading or doubled separator, are skipped below.
             string[] wifiAcc = Regex.Split(tempWifiStr, "####", RegexOptions.IgnoreCase);
-            if (wifiAcc != null && wifiAcc.Length > 0)
+            if (wifiAcc != null && tempWifiStr.Length > 0)
             {
                 popAcc.Clear();
                 HashSet<string> tempHashSet = new HashSet<string>();
@@ -223,6 +223,7 @@ namespace TinyFrameWork
                 queue.Enqueue(inputWifiAcc.value);
                 PlayerPrefsX.SetStringArray("wifiAcc", queue.ToArray());
             }
+            wifiAccArr = PlayerPrefsX.GetStringArray("wifiAcc");
             wifiLastSelectArr = new string[] { inputWifiAcc.value };
             PlayerPrefsX.SetStringArray("wifiLastSelectArr", wifiLastSelectArr);
             //##记忆功能

@@ -56,6 +56,12 @@ namespace TinyFrameWork {
 
             inputPhoneNum.value = "";
             inputVerify.value = "";
+            // A hide stops a countdown mid-run, so the code button is restored here.
+            buttonVerify.transform.GetComponent<UIButton>().state = UIButtonColor.State.Normal;
+            buttonVerify.transform.GetComponent<BoxCollider>().enabled = true;
+            Color color;
+            ColorUtility.TryParseHtmlString("#4c3205", out color);
+            labelVerify.effectColor = color;
         }
 
         private void OnVerifyClick(GameObject o) {

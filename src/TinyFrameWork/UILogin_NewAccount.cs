@@ -71,9 +71,13 @@ namespace TinyFrameWork {
             base.ShowWindow(contextData);
             // IsLock is set on every show; its effect lies in the base class.
             IsLock = true;
-            // The grey countdown button starts hidden; a countdown left mid-run by a hide may keep
-            // the real button hidden until it finishes.
+            // The grey countdown button starts hidden and the real button is back: a hide stops a
+            // countdown mid-run, before it restores them.
             buttonGray.gameObject.SetActive(false);
+            buttonVerify.transform.GetComponent<UIButton>().state = UIButtonColor.State.Normal;
+            buttonVerify.transform.GetComponent<BoxCollider>().enabled = true;
+            buttonVerify.transform.GetComponent<UISprite_shader>().SetEnabled(true);
+            buttonVerify.SetActive(true);
             RegisterMessage(this, msgList);
         }
 

@@ -69,7 +69,12 @@ namespace TinyFrameWork {
             base.ShowWindow(contextData);
 
             IsLock = true;
+            // A hide stops a countdown mid-run, so the real button is restored here.
             buttonGray.gameObject.SetActive(false);
+            buttonVerify.transform.GetComponent<UIButton>().state = UIButtonColor.State.Normal;
+            buttonVerify.transform.GetComponent<BoxCollider>().enabled = true;
+            buttonVerify.transform.GetComponent<UISprite_shader>().SetEnabled(true);
+            buttonVerify.SetActive(true);
 
             RegisterMessage(this, msgList);
         }
