@@ -375,6 +375,16 @@ public class PlayTests
         App.Tap("UIWatchDogNew/OperationPan/PeriodContainer");
         Assert.True(Active("PeriodContainer/select"));
 
+        // The picker opens on this year, and a centred day the new month lacks gives way to its last day.
+        App.Tap("PeriodContainer/b_d");
+        App.Wait(1);
+        Player.Center("MonthContainer/ScrollView/Wrap/1");
+        Player.Center("DayContainer/ScrollView/Wrap/31");
+        Player.Center("MonthContainer/ScrollView/Wrap/2");
+        App.Tap("UITimePicker/ButtonOK");
+        int year = DateTime.Now.Year;
+        Assert.Equal(year + " 2 " + DateTime.DaysInMonth(year, 2), Input("PeriodContainer/b_y") + " " + Input("PeriodContainer/b_M") + " " + Input("PeriodContainer/b_d"));
+
         // A period that ends before it starts is refused, and guarding stays off.
         App.Tap("PeriodContainer/b_d");
         App.Wait(1);

@@ -57,6 +57,7 @@ namespace TinyFrameWork
             btnShow = GameUtility.FindDeepChild(gameObject, "OperationPan/MidButton/btnShow").gameObject;
             btnCode = GameUtility.FindDeepChild(gameObject, "OperationPan/MidButton/btnCode").gameObject;
             btnAI = GameUtility.FindDeepChild(gameObject, "OperationPan/MidButton/btnAI").gameObject;
+            labelUpdate = GameUtility.FindDeepChild<UILabel>(gameObject, "OperationPan/labelUpdate");
 
 
            
@@ -257,8 +258,7 @@ namespace TinyFrameWork
 
                     string version = (string)message.Body;
 
-                    // The body is expected to be a version string. labelUpdate is never assigned
-                    // in this class, so this handler depends on that label being set up elsewhere.
+                    // The body is expected to be a version string.
                     UpdateVersionState(version);
 
 

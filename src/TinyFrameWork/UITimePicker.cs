@@ -84,6 +84,7 @@ namespace TinyFrameWork
                     // itemSize 100, row 3 sits at y = -300.
                     element = UnityEngine.Object.Instantiate(yearCOC.transform.GetChild(0).gameObject);
                     element.transform.parent = yearCOC.transform;
+                    element.transform.localScale = Vector3.one;
                     element.transform.localPosition = new Vector3(0, 0 - yearCOC.transform.GetComponent<UIWrapContent>().itemSize * i, 0);
 
                 }
@@ -109,6 +110,7 @@ namespace TinyFrameWork
                 {
                     element = UnityEngine.Object.Instantiate(monthCOC.transform.GetChild(0).gameObject);
                     element.transform.parent = monthCOC.transform;
+                    element.transform.localScale = Vector3.one;
                     element.transform.localPosition = new Vector3(0, 0 - monthCOC.transform.GetComponent<UIWrapContent>().itemSize * i, 0);
 
                 }
@@ -135,6 +137,7 @@ namespace TinyFrameWork
                 {
                     element = UnityEngine.Object.Instantiate(hourCOC.transform.GetChild(0).gameObject);
                     element.transform.parent = hourCOC.transform;
+                    element.transform.localScale = Vector3.one;
                     element.transform.localPosition = new Vector3(0, 0 - hourCOC.transform.GetComponent<UIWrapContent>().itemSize * i, 0);
 
                 }
@@ -158,6 +161,7 @@ namespace TinyFrameWork
                 {
                     element = UnityEngine.Object.Instantiate(minCOC.transform.GetChild(0).gameObject);
                     element.transform.parent = minCOC.transform;
+                    element.transform.localScale = Vector3.one;
                     element.transform.localPosition = new Vector3(0, 0 - minCOC.transform.GetComponent<UIWrapContent>().itemSize * i, 0);
 
                 }
@@ -213,14 +217,14 @@ namespace TinyFrameWork
         public void InitStatus()
         {
             Debuger.Log("delay call0 ++++++++++++++++");
-            // Centring runs 0.5 s after show. Year always centres on row 0 (2020); the other
-            // wheels use the current time. For example, 7 March 14:05 selects month row 2, day row
-            // 6, hour row 14 and minute row 5.
+            // Centring runs 0.5 s after show, on the current time. Years start at 2020, so 2026 is
+            // year row 6; 7 March 14:05 selects month row 2, day row 6, hour row 14 and minute
+            // row 5.
             StartCoroutine(GameUtility.DelayToInvokeDo(() =>
             {
 
                 Debuger.Log("delay call ++++++++++++++++");
-                yearCOC.CenterOn(yearCOC.transform.GetChild(0));
+                yearCOC.CenterOn(yearCOC.transform.GetChild(DateTime.Now.Year - 2020));
                 monthCOC.CenterOn(monthCOC.transform.GetChild(DateTime.Now.Month - 1));
                 // Awake built the day wheel for the current month, so row Now.Day - 1 exists.
                 dayCOC.CenterOn(dayCOC.transform.GetChild(DateTime.Now.Day - 1));
@@ -258,6 +262,11 @@ namespace TinyFrameWork
                     if (i >= daysInMonth)
                     {
                         element.SetActive(false);
+                        // A centred day the month lacks gives way to the month's last day.
+                        if (dayCOC.centeredObject == element)
+                        {
+                            dayCOC.CenterOn(dayCOC.transform.GetChild(daysInMonth - 1));
+                        }
                         continue;
                     }
 

@@ -117,14 +117,15 @@ namespace TinyFrameWork
                     // Child 0 acts as the template, so the wheel needs at least one child.
                     element = UnityEngine.Object.Instantiate(dayCOC.transform.GetChild(0).gameObject);
                     element.transform.parent = dayCOC.transform;
+                    element.transform.localScale = Vector3.one;
                     element.transform.localPosition = new Vector3(0, 0 - dayCOC.transform.GetComponent<UIWrapContent>().itemSize * i, 0);
                 }
                 element.name = i + "";
                 element.GetComponentInChildren<UILabel>().text = i + "";
             }
 
-            // count holds the day wheel's child count and is reused here to decide between reusing
-            // and cloning hour items.
+            // The hour wheel's own child count decides between reusing and cloning hour items.
+            count = hourCOC.transform.childCount;
             for (int i = 0; i < 24; i++)
             {
                 GameObject element = null;
@@ -136,6 +137,7 @@ namespace TinyFrameWork
                 {
                     element = UnityEngine.Object.Instantiate(hourCOC.transform.GetChild(0).gameObject);
                     element.transform.parent = hourCOC.transform;
+                    element.transform.localScale = Vector3.one;
                     element.transform.localPosition = new Vector3(0, 0 - hourCOC.transform.GetComponent<UIWrapContent>().itemSize * i, 0);
                 }
                 element.name = i + "";
@@ -354,8 +356,8 @@ namespace TinyFrameWork
             previewPan.SetActive(true);
             // The panel starts at zero scale and grows to full size over 0.5 seconds.
             previewPan.transform.localScale = Vector3.zero;
-            // The tapped picture is moved under the panel rather than copied. Clicking it destroys
-            // it, so it never goes back to the grid.
+            // The picture is PictureItem's copy of the tapped thumbnail, so it is moved under the
+            // panel and destroyed on a click while the grid keeps its own.
             pic.transform.parent = previewPan.transform;
             pic.AddComponent<UIFillScreen>();
             pic.transform.localPosition = Vector3.zero;
