@@ -88,7 +88,7 @@ public class HttpManager : MonoBehaviour
     //获取手机验证码
     public void Get_Phone_Code(string phone, int ctype)
     {
-        string action = "/user/login";
+        string action = "get_phone_code";
         Dictionary<string, object> param = new Dictionary<string, object>();
         param.Add("module", module);
         param.Add("action", action);
@@ -2119,7 +2119,7 @@ public class HttpManager : MonoBehaviour
     //数据统计
     public void Ask_Insert_Piggybank_To_db(string piggybankId)
     {
-        string action = "get_bills_by_time";
+        string action = "ask_insert_piggybank_to_db";
 
         Dictionary<string, object> param = new Dictionary<string, object>();
         param.Add("module", module);

@@ -17,7 +17,7 @@ namespace ServerStandIn
 
         static readonly Dictionary<string, Handler> Actions = new Dictionary<string, Handler>
         {
-            { "/user/login", SendCode },
+            { "get_phone_code", SendCode },
             { "findback_pass", FindbackPass },
             { "ask_user_data", AskUserData },
             { "ask_msg_status", (s, c) => new JsonObject { ["status"] = Box(s, c).Changed ? 1 : 0 } },

@@ -50,8 +50,8 @@ public class UIToggle : MonoBehaviour
 
     /// <summary>
     /// A placeholder toggle whose name is a word and a number (tag1, TimeBox2, …) is one of a row
-    /// of radio buttons in its prefab, set in the inspector; it joins group 1, the group the app
-    /// reads (GetActiveToggle(1) for the pay row's tags).
+    /// of radio buttons in its prefab, set in the inspector; it joins group 1 (a pay row then
+    /// gives its tags a group of their own).
     /// </summary>
     void Awake()
     {
