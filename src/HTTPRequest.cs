@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 
 /// <summary>
-/// One HTTP request with form fields, answered as an HTTPResponse1 on the main loop. It runs on a
+/// One HTTP request with form fields, answered as an HTTPResponse on the main loop. It runs on a
 /// GameObject of its own, which goes away once the callback has run.
 /// </summary>
 public class HTTPRequest
@@ -12,11 +12,11 @@ public class HTTPRequest
     readonly string url;
     readonly string method;
     readonly int timeout;
-    readonly Action<HTTPResponse1> callback;
+    readonly Action<HTTPResponse> callback;
     readonly WWWForm form = new WWWForm();
 
     /// <summary>timeout is in milliseconds; callback gets the response, with Error set when the request failed.</summary>
-    public HTTPRequest(string url, string method, int timeout, Action<HTTPResponse1> callback)
+    public HTTPRequest(string url, string method, int timeout, Action<HTTPResponse> callback)
     {
         this.url = url;
         this.method = method;
@@ -48,16 +48,16 @@ public class HTTPRequest
         {
             yield return null;
         }
-        HTTPResponse1 response;
+        HTTPResponse response;
         if (!request.isDone)
         {
             request.Abort();
-            response = new HTTPResponse1();
+            response = new HTTPResponse();
             response.Error = "Request timeout";
         }
         else
         {
-            response = new HTTPResponse1(request.downloadHandler.data);
+            response = new HTTPResponse(request.downloadHandler.data);
             response.StatusCode = (int)request.responseCode;
             response.Error = request.error;
         }

@@ -2,7 +2,7 @@ using System.IO;
 using System.Text;
 using UnityEngine;
 
-public class HTTPResponse1
+public class HTTPResponse
 {
 	private int statusCode;
 
@@ -12,9 +12,9 @@ public class HTTPResponse1
 	private byte[] responseBytes;
 	private string error;
 
-	public HTTPResponse1() { }
+	public HTTPResponse() { }
 
-	public HTTPResponse1(byte[] content)
+	public HTTPResponse(byte[] content)
 	{
 		responseBytes = content;
 	}
