@@ -299,8 +299,7 @@ namespace TinyFrameWork
 
         public override void OnMessage(IMessage message)
         {
-            string msgName = message.Name;
-            switch (msgName)
+            switch (message.Name)
             {
                 // A successful registration goes straight to the main window, outside the
                 // navigation stack.

@@ -255,8 +255,7 @@ namespace TinyFrameWork
 
         public override void OnMessage(IMessage message)
         {
-            string msgName = message.Name;
-            switch (msgName)
+            switch (message.Name)
             {
                 case "PiggybankInfoUpdate":
                     UpdateWindow();

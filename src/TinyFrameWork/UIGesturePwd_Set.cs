@@ -67,8 +67,7 @@ namespace TinyFrameWork
 
         public override void OnMessage(IMessage message)
         {
-            string message_name = message.Name;
-            switch (message_name)
+            switch (message.Name)
             {
 
                 // No length or content check happens here; any completed pattern goes on to

@@ -66,8 +66,7 @@ namespace TinyFrameWork
         float time; 
         public override void OnMessage(IMessage message)
         {
-            var name = message.Name;
-            switch(name)
+            switch(message.Name)
             {
                 case "UnbindPiggySucc":
                     BackWindow();

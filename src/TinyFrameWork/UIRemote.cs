@@ -75,8 +75,7 @@ namespace TinyFrameWork
 
         public override void OnMessage(IMessage message)
         {
-            var name = message.Name;
-            switch (name)
+            switch (message.Name)
             {
                 //以下为直播消息返回=================================
                 case "LiveControlSucc":

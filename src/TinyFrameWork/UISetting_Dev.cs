@@ -82,8 +82,7 @@ namespace TinyFrameWork
 
         public override void OnMessage(IMessage message)
         {
-            var name = message.Name;
-            switch (name)
+            switch (message.Name)
             {
                 // Unbinding succeeded, so the page returns to the one beneath it.
                 case "UnbindSucc":

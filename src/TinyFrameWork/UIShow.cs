@@ -213,8 +213,7 @@ namespace TinyFrameWork
 
         public override void OnMessage(IMessage message)
         {
-            string message_name = message.Name;
-            switch (message_name)
+            switch (message.Name)
             {
                 case ConstDefineGM2.UnbindPiggySucc:
                     BackWindow();

@@ -545,8 +545,7 @@ namespace TinyFrameWork
 
         public override void OnMessage(IMessage message)
         {
-            string name = message.Name;
-            switch (name)
+            switch (message.Name)
             {
                 case "GetWatchTimeSucc":
                     {
