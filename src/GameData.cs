@@ -38,13 +38,13 @@ public static class GameData {
         List<int> newver = ParseVersionInfo(curVersion);
         if ((newver[0] > curver[0]) || (newver[0] == curver[0] && newver[1] > curver[1]))
         {
-            versionUpdateResult = 1;
-            return 1;
+            versionUpdateResult = CheckVersionResult.NeedUpdateForce;
+            return CheckVersionResult.NeedUpdateForce;
         }
         else if ((newver[0] == curver[0] && newver[1] == curver[1]) && (newver[2] > curver[2]))
         {
-            versionUpdateResult = 2;
-            return 2;
+            versionUpdateResult = CheckVersionResult.NeedUpdateGentle;
+            return CheckVersionResult.NeedUpdateGentle;
         }
         else if (newver[0] < curver[0] || (newver[0] == curver[0] && newver[1] < curver[1]) || ((newver[0] == curver[0] && newver[1] == curver[1]) && newver[2] < curver[2]))
         {

@@ -56,7 +56,7 @@ public class HttpHelperItem : MonoBehaviour
     IEnumerator StartRequest(){
         // Only "post" sends anything. Any other method ends without calling back, and isDone stays
         // false.
-        if(method=="post"){
+        if(method==MethodTypeInfo.POST){
             UnityWebRequest request=UnityWebRequest.Post(url,formData);
             request.SetRequestHeader("Content-Type","application/x-www-form-urlencoded");
             // Caller headers are set after the default Content-Type, so they override it.

@@ -16,7 +16,7 @@ namespace TinyFrameWork
         {
             // Needs at least nine children under "picGrid"; each is renamed to its index so
             // CheckPic can turn the name back into a slot.
-            for (var i = 0; i < 9; i++)
+            for (var i = 0; i < GameData.PIC_PAGE_SIZE; i++)
             {
                 var picTransform = GameUtility.FindDeepChild(gameObject, "picGrid").GetChild(i);
                 pics.Add(picTransform.GetComponent<UITexture>());
@@ -45,7 +45,7 @@ namespace TinyFrameWork
         public void UpdateItem()
         {
             var picList = GameData.picDic[index];
-            for (var i = 0; i < 9; i++)
+            for (var i = 0; i < GameData.PIC_PAGE_SIZE; i++)
             {
                 // Slots past the end of the list get an empty URL instead of being skipped.
                 if (i < picList.Count)

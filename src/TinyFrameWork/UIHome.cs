@@ -127,7 +127,7 @@ namespace TinyFrameWork
 
         void GotoUpdate(GameObject o)
         {
-            if (GameData.versionUpdateResult == 1 || GameData.versionUpdateResult == 2)
+            if (GameData.versionUpdateResult == CheckVersionResult.NeedUpdateForce || GameData.versionUpdateResult == CheckVersionResult.NeedUpdateGentle)
             {
                 if (Application.platform == RuntimePlatform.IPhonePlayer)
                 {
@@ -223,7 +223,7 @@ namespace TinyFrameWork
         //更新是否显示新版本标志
         void UpdateVersionState(string version)
         {
-            if (GameData.CheckIsNeedUpdateVersion(version) == 1 || GameData.CheckIsNeedUpdateVersion(version) == 2)
+            if (GameData.CheckIsNeedUpdateVersion(version) == CheckVersionResult.NeedUpdateForce || GameData.CheckIsNeedUpdateVersion(version) == CheckVersionResult.NeedUpdateGentle)
             {
                 labelUpdate.gameObject.SetActive(true);
                 labelUpdate.text = OTManager.Get("newversion");

@@ -74,7 +74,7 @@ namespace TinyFrameWork {
         /// </summary>
         private void UpdateVersionState(string version) {
             int updateState = GameData.CheckIsNeedUpdateVersion(version);
-            if (updateState == 1) {
+            if (updateState == CheckVersionResult.NeedUpdateForce) {
                 return;
             }
             GameData.CheckIsNeedUpdateVersion(version);

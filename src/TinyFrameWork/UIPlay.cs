@@ -98,7 +98,7 @@ namespace TinyFrameWork
 		}
 		void GotoUpdate(GameObject o)
 		{
-			if (GameData.versionUpdateResult == 1 || GameData.versionUpdateResult == 2) {
+			if (GameData.versionUpdateResult == CheckVersionResult.NeedUpdateForce || GameData.versionUpdateResult == CheckVersionResult.NeedUpdateGentle) {
 				if (Application.platform == RuntimePlatform.Android) {
 					Application.OpenURL (Config.updateUrl);
 				} else if (Application.platform == RuntimePlatform.IPhonePlayer) {

@@ -101,7 +101,7 @@ namespace TinyFrameWork
         {
             // Only Android and iPhone players open the update link; other platforms do nothing
             // here.
-            if (GameData.versionUpdateResult == 1 || GameData.versionUpdateResult == 2)
+            if (GameData.versionUpdateResult == CheckVersionResult.NeedUpdateForce || GameData.versionUpdateResult == CheckVersionResult.NeedUpdateGentle)
             {
                 if (Application.platform == RuntimePlatform.Android)
                 {
@@ -217,7 +217,7 @@ namespace TinyFrameWork
 
 
             // Results 1 and 2 both count as an update being available, as in GotoUpdate.
-            if (GameData.CheckIsNeedUpdateVersion(version) == 1 || GameData.CheckIsNeedUpdateVersion(version) == 2)
+            if (GameData.CheckIsNeedUpdateVersion(version) == CheckVersionResult.NeedUpdateForce || GameData.CheckIsNeedUpdateVersion(version) == CheckVersionResult.NeedUpdateGentle)
             {
                 labelUpdate.gameObject.SetActive(true);
                 labelUpdate.text = OTManager.Get("newversion");

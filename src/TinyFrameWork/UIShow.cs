@@ -93,7 +93,7 @@ namespace TinyFrameWork
         private void GotoUpdate(GameObject o)
         {
             // Result values 1 and 2 both mean an update is available; any other value only logs.
-            if(GameData.versionUpdateResult == 1 || GameData.versionUpdateResult == 2)
+            if(GameData.versionUpdateResult == CheckVersionResult.NeedUpdateForce || GameData.versionUpdateResult == CheckVersionResult.NeedUpdateGentle)
             {
                 if(Application.platform == RuntimePlatform.Android)
                 {
@@ -200,7 +200,7 @@ namespace TinyFrameWork
         /// </summary>
         private void UpdateVersionState(string version)
         {
-            if (GameData.CheckIsNeedUpdateVersion(version) == 1 || GameData.CheckIsNeedUpdateVersion(version) == 2)
+            if (GameData.CheckIsNeedUpdateVersion(version) == CheckVersionResult.NeedUpdateForce || GameData.CheckIsNeedUpdateVersion(version) == CheckVersionResult.NeedUpdateGentle)
             {
                 labelUpdate.gameObject.SetActive(true);
                 labelUpdate.text = OTManager.Get("newversion");

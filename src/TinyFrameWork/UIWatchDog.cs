@@ -85,7 +85,7 @@ namespace TinyFrameWork
             picWrap.onInitializeItem += UpdatePicItem;
 
             // picGrid must have at least nine children, or GetChild throws.
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < GameData.PIC_PAGE_SIZE; i++)
             {
                 GameObject picture = GameUtility.FindDeepChild(gameObject, "OperationPan/picGrid").GetChild(i).gameObject;
                 EventDelegate pickDelegate = new EventDelegate();
@@ -189,7 +189,7 @@ namespace TinyFrameWork
                 go.name =currentPage +"";
                 // The server's pages are 1-based with nine pictures each, while item names and
                 // currentPage are 0-based.
-                HttpManager.Instance.GetPictureList(currentPage + 1, 9);
+                HttpManager.Instance.GetPictureList(currentPage + 1, GameData.PIC_PAGE_SIZE);
            }
         }
 
@@ -221,9 +221,9 @@ namespace TinyFrameWork
 
             // Pages 1 to 3 are fetched ahead, nine pictures each, so the items next to the first
             // one already have content.
-            HttpManager.Instance.GetPictureList(currentPage+1, 9);
-            HttpManager.Instance.GetPictureList(currentPage+2, 9);
-            HttpManager.Instance.GetPictureList(currentPage+3, 9);
+            HttpManager.Instance.GetPictureList(currentPage+1, GameData.PIC_PAGE_SIZE);
+            HttpManager.Instance.GetPictureList(currentPage+2, GameData.PIC_PAGE_SIZE);
+            HttpManager.Instance.GetPictureList(currentPage+3, GameData.PIC_PAGE_SIZE);
 
             HttpManager.Instance.GetWatchdogTime();
             HttpManager.Instance.GetWatchdogStatus();

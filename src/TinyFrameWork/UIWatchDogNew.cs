@@ -112,7 +112,7 @@ namespace TinyFrameWork
             // The nine picture cells pass their one-based position and object by name through
             // EventDelegate, so onPickClick must keep that name and the (int, GameObject)
             // signature.
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < GameData.PIC_PAGE_SIZE; i++)
             {
                 var p = GameUtility.FindDeepChild(gameObject, "OperationPan/picGrid").GetChild(i).gameObject;
                 EventDelegate ele = new EventDelegate();
@@ -153,7 +153,7 @@ namespace TinyFrameWork
             Debuger.Log("periaod click" + btn.name);
             ShowWindowData data = new ShowWindowData();
             ContextTimePicker ctp = new ContextTimePicker();
-            ctp.timeType = 0;
+            ctp.timeType = (int)TimeType.StartTime;
             data.contextData = ctp;
 
             UICenterMasterManager.Instance.ShowWindow(WindowID.WindowID_TimePicker, data);
@@ -163,7 +163,7 @@ namespace TinyFrameWork
             Debuger.Log("periaod click" + btn.name);
             ShowWindowData data = new ShowWindowData();
             ContextTimePicker ctp = new ContextTimePicker();
-            ctp.timeType = 1;
+            ctp.timeType = (int)TimeType.EndTime;
             data.contextData = ctp;
 
             UICenterMasterManager.Instance.ShowWindow(WindowID.WindowID_TimePicker, data);
@@ -173,7 +173,7 @@ namespace TinyFrameWork
             Debuger.Log("every click" + btn.name);
             ShowWindowData data = new ShowWindowData();
             ContextTimePicker ctp = new ContextTimePicker();
-            ctp.timeType = 2;
+            ctp.timeType = (int)TimeType.BeginTime;
             data.contextData = ctp;
 
             UICenterMasterManager.Instance.ShowWindow(WindowID.WindowID_TimePicker, data);
@@ -183,7 +183,7 @@ namespace TinyFrameWork
             Debuger.Log("every click" + btn.name);
             ShowWindowData data = new ShowWindowData();
             ContextTimePicker ctp = new ContextTimePicker();
-            ctp.timeType = 3;
+            ctp.timeType = (int)TimeType.StopTime;
             data.contextData = ctp;
 
             UICenterMasterManager.Instance.ShowWindow(WindowID.WindowID_TimePicker, data);
@@ -231,7 +231,7 @@ namespace TinyFrameWork
 
                 // Pages on the server are requested one-based, nine pictures per page, hence
                 // currentPage + 1.
-                HttpManager.Instance.GetPictureList(currentPage + 1, 9);
+                HttpManager.Instance.GetPictureList(currentPage + 1, GameData.PIC_PAGE_SIZE);
             }
         }
         protected override void InitWindowCoreData()
@@ -265,9 +265,9 @@ namespace TinyFrameWork
 
             // The first three pages are requested up front so the first items in the wrap have
             // pictures before the user swipes.
-            HttpManager.Instance.GetPictureList(currentPage + 1, 9);
-            HttpManager.Instance.GetPictureList(currentPage + 2, 9);
-            HttpManager.Instance.GetPictureList(currentPage + 3, 9);
+            HttpManager.Instance.GetPictureList(currentPage + 1, GameData.PIC_PAGE_SIZE);
+            HttpManager.Instance.GetPictureList(currentPage + 2, GameData.PIC_PAGE_SIZE);
+            HttpManager.Instance.GetPictureList(currentPage + 3, GameData.PIC_PAGE_SIZE);
 
             // Centering waits half a second, giving the wrap content time to lay out the items
             // made by InitPicList; child 0 must exist or GetChild throws.
@@ -580,7 +580,7 @@ namespace TinyFrameWork
                         // start, 1 period end, 2 daily start, 3 daily end); info[1..5] are year,
                         // month, day, hour, minute, and the daily types use only hour and minute.
                         int type = int.Parse(info[0].ToString());
-                        if (type == 0)
+                        if (type == (int)TimeType.StartTime)
                         {
                             f_y.value = info[1].ToString();
                             f_M.value = info[2].ToString();
@@ -588,7 +588,7 @@ namespace TinyFrameWork
                             f_h.value = info[4].ToString();
                             f_m.value = info[5].ToString();
                         }
-                        else if (type == 1)
+                        else if (type == (int)TimeType.EndTime)
                         {
                             b_y.value = info[1].ToString();
                             b_M.value = info[2].ToString();
@@ -596,12 +596,12 @@ namespace TinyFrameWork
                             b_h.value = info[4].ToString();
                             b_m.value = info[5].ToString();
                         }
-                        else if (type == 2)
+                        else if (type == (int)TimeType.BeginTime)
                         {
                             u_h.value = info[4].ToString();
                             u_m.value = info[5].ToString();
                         }
-                        else if (type == 3)
+                        else if (type == (int)TimeType.StopTime)
                         {
                             d_h.value = info[4].ToString();
                             d_m.value = info[5].ToString();
