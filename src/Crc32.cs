@@ -25,24 +25,24 @@ public class Crc32
 
     public Crc32()
     {
-        uint poly = ((uint)3988292384L);
+        uint poly = 0xEDB88320;
         this.table = new uint[256];
-        uint num = (uint)0;
-        for (uint i = (uint)0; i < this.table.Length; ++i)
+        uint num = 0;
+        for (uint i = 0; i < this.table.Length; ++i)
         {
-            num = (uint)i;
+            num = i;
             for (int j = 8; j > 0; --j)
             {
                 if ((num & 1) == 1)
                 {
-                    num = (uint)((num >> 1) ^ poly);
+                    num = (num >> 1) ^ poly;
                 }
                 else
                 {
-                    num = (uint)(num >> 1);
+                    num = num >> 1;
                 }
             }
-            this.table[(int)i] = (uint)num;
+            this.table[i] = num;
         }
     }
 }

@@ -1442,7 +1442,6 @@ public class HttpManager : MonoBehaviour
                     string appVersion = Utils.ReadJsonString(data["content"], "versionName");
                     bool needUpgrade = Utils.ReadJsonBoolean(data["content"], "needToUpdate");
                     bool forceUpgrade = Utils.ReadJsonBoolean(data["content"], "forceUpdate");
-                    string appVersionName = Utils.ReadJsonString(data["content"], "versionName");
 
                     if (GameData.CheckIsNeedUpdateVersion(appVersion) == 3)
                     {
@@ -1459,7 +1458,7 @@ public class HttpManager : MonoBehaviour
                     {
                         if (!forceUpgrade)
                         {
-                            UICenterMasterManager.Instance.ShowMessageBox("有新的版本是否更新，V" + appVersionName, "确定", (GameObject go) =>
+                            UICenterMasterManager.Instance.ShowMessageBox("有新的版本是否更新，V" + appVersion, "确定", (GameObject go) =>
                              {
                                  UICenterMasterManager.Instance.CloseMessageBox(null);
                                  ContextDownload contextDownload = new ContextDownload();
@@ -2140,8 +2139,6 @@ public class HttpManager : MonoBehaviour
                 JSONNode json = JSONNode.Parse(obj.ToString());
 
                 if (json == null) return;
-
-                int err = Utils.ReadJsonInt(json, "errcode");
             }
         });
 

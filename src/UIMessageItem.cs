@@ -298,7 +298,6 @@ public class UIMessageItem : UIListItem, IView
     /// </summary>
     string GetTag()
     {
-        string str = "";
         for (int i = 0; i < tagtable.transform.childCount - 1; i++)
         {
             Transform o = tagtable.transform.GetChild(i);
@@ -307,7 +306,7 @@ public class UIMessageItem : UIListItem, IView
                 return o.GetComponentInChildren<UILabel>().text;
             }
         }
-        return str;
+        return "";
     }
 
     void RefuseMethod(GameObject O)

@@ -410,7 +410,7 @@ namespace TinyFrameWork
             if (type == 1)
             {
                 // 周
-                int weekday = (int)DateTime.Now.DayOfWeek - 0;
+                int weekday = (int)DateTime.Now.DayOfWeek;
                 if (weekday != 0)
                 {
                     weekday = 7 - weekday;

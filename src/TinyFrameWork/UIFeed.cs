@@ -273,8 +273,6 @@ namespace TinyFrameWork
             // Waits one frame so the destroyed children are gone before the grid repositions.
             yield return new WaitForEndOfFrame();
             foodGridTrs.GetComponent<UIGrid>().Reposition();
-            List<BillInfo> incomeBillList = GameData.incomeBillList;
-            List<BillInfo> expendBillList = GameData.expendBillList;
 
             Debuger.Log("cureFood" + ConfigData.instance.cureFoodConfig.Count);
             // The count 7 must match the lengths of UIFoodItem.CmdName and FoodName. A higher
@@ -460,7 +458,7 @@ namespace TinyFrameWork
                     break;
                 case "UpdateFoddDesc":
 
-                    Debuger.Log((string)message.Body);
+                    Debuger.Log(message.Body);
                     UpdateFoddDesc((string)message.Body);
 
                     break;

@@ -109,18 +109,17 @@ namespace TinyFrameWork
 				Debuger.Log("No Next WindowData");
 				return;
 			}
-			ShowWindowData windowData = new ShowWindowData();
+			ShowWindowData showData = new ShowWindowData();
 			// Only the password-change target is handled. Any other nextWindow makes confirm do
 			// nothing.
 			switch (context.nextWindow)
 			{
 				case WindowID.WindowID_Login_ModifyPassword:
-					windowData = new ShowWindowData();
 					ContextDataModifyPassword contextData = new ContextDataModifyPassword();
 					contextData.phoneNumber = context.phoneNumber;
 					contextData.verifyCode = inputVerification.value;
-					windowData.contextData = contextData;
-					UICenterMasterManager.Instance.ShowWindow(WindowID.WindowID_Login_ModifyPassword, windowData);
+					showData.contextData = contextData;
+					UICenterMasterManager.Instance.ShowWindow(WindowID.WindowID_Login_ModifyPassword, showData);
 					break;
 			}
         }

@@ -69,12 +69,11 @@ namespace TinyFrameWork
             btnSwitch = GameUtility.FindDeepChild(gameObject, "OperationPan/ButtonSwitch").gameObject;
 
             btnBack = GameUtility.FindDeepChild(gameObject, "ButtonBack").gameObject;
-            ;
 
             dayCOC = GameUtility.FindDeepChild<UICenterOnChild>(gameObject, "OperationPan/DayContainer/ScrollView/Wrap");
             hourCOC = GameUtility.FindDeepChild<UICenterOnChild>(gameObject, "OperationPan/HourContainer/ScrollView/Wrap");
             picCOC = GameUtility.FindDeepChild<UICenterOnChild>(gameObject, "OperationPan/PicContainer/ScrollView/Grid");
-            picWrap = (UIWrapContent)(GameUtility.FindDeepChild<UIWrapContent>(gameObject, "OperationPan/PicContainer/ScrollView/Grid"));
+            picWrap = GameUtility.FindDeepChild<UIWrapContent>(gameObject, "OperationPan/PicContainer/ScrollView/Grid");
 
             lblWatching = GameUtility.FindDeepChild(gameObject, "lblWatching").gameObject;
             previewPan = GameUtility.FindDeepChild(gameObject, "OperationPan/previewPan").gameObject;

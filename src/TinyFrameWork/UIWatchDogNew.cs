@@ -7,7 +7,7 @@ namespace TinyFrameWork
     public class UIWatchDogNew : UIWindowBase
     {
         private GameObject btnSwitch;
-        private UnityEngine.GameObject btnBack;
+        private GameObject btnBack;
         private GameObject btnRemote;
         private UICenterOnChild picCOC;
         private UIWrapContent picWrap;
@@ -369,7 +369,7 @@ namespace TinyFrameWork
                     }
                     else
                     {
-                        tempGO = GameObject.Instantiate(picCOC.transform.GetChild(0).gameObject) as GameObject;
+                        tempGO = GameObject.Instantiate(picCOC.transform.GetChild(0).gameObject);
                         Debuger.Log("element+" + tempGO.name + "i" + i);
                         tempGO.transform.parent = picCOC.transform;
                         tempGO.transform.localScale = Vector3.one;
