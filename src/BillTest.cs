@@ -277,23 +277,23 @@ public class BillTest : MonoBehaviour
     {
         // Uses the same counting as StartCheck, but over order rows. A null num throws, because
         // Dictionary keys cannot be null.
-        Dictionary<string, TotalItem> fahuoDic = new Dictionary<string, TotalItem>();
+        Dictionary<string, TotalItem> totalDic = new Dictionary<string, TotalItem>();
         List<TotalItem> repeatNumList = new List<TotalItem>();
 
         foreach (var item in totalList)
         {
-            if (fahuoDic.ContainsKey(item.num))
+            if (totalDic.ContainsKey(item.num))
             {
-                fahuoDic[item.num].repeatNum += 1;
+                totalDic[item.num].repeatNum += 1;
             }
             else
             {
-                fahuoDic.Add(item.num, item);
+                totalDic.Add(item.num, item);
             }
         }
 
         int count = 0;
-        foreach (var item in fahuoDic)
+        foreach (var item in totalDic)
         {
             if (item.Value.repeatNum > 1)
             {
@@ -325,37 +325,37 @@ public class BillTest : MonoBehaviour
                 // header names.
                 XmlElement xmlMap = xmlDoc.CreateElement("messages");
 
-                XmlElement item_date = xmlDoc.CreateElement("发货时间");
-                item_date.InnerText = singleList[i].date;
-                xmlMap.AppendChild(item_date);
+                XmlElement element = xmlDoc.CreateElement("发货时间");
+                element.InnerText = singleList[i].date;
+                xmlMap.AppendChild(element);
 
-                item_date = xmlDoc.CreateElement("物流单号");
-                item_date.InnerText = singleList[i].num;
-                xmlMap.AppendChild(item_date);
+                element = xmlDoc.CreateElement("物流单号");
+                element.InnerText = singleList[i].num;
+                xmlMap.AppendChild(element);
 
-                item_date = xmlDoc.CreateElement("物流公司");
-                item_date.InnerText = singleList[i].passType;
-                xmlMap.AppendChild(item_date);
+                element = xmlDoc.CreateElement("物流公司");
+                element.InnerText = singleList[i].passType;
+                xmlMap.AppendChild(element);
 
-                item_date = xmlDoc.CreateElement("商品简称");
-                item_date.InnerText = singleList[i].itemType;
-                xmlMap.AppendChild(item_date);
+                element = xmlDoc.CreateElement("商品简称");
+                element.InnerText = singleList[i].itemType;
+                xmlMap.AppendChild(element);
 
-                item_date = xmlDoc.CreateElement("数量");
-                item_date.InnerText = singleList[i].cnt.ToString();
-                xmlMap.AppendChild(item_date);
+                element = xmlDoc.CreateElement("数量");
+                element.InnerText = singleList[i].cnt.ToString();
+                xmlMap.AppendChild(element);
 
-                item_date = xmlDoc.CreateElement("实际单价");
-                item_date.InnerText = singleList[i].unitCost;
-                xmlMap.AppendChild(item_date);
+                element = xmlDoc.CreateElement("实际单价");
+                element.InnerText = singleList[i].unitCost;
+                xmlMap.AppendChild(element);
 
-                item_date = xmlDoc.CreateElement("实际金额");
-                item_date.InnerText = singleList[i].realCost;
-                xmlMap.AppendChild(item_date);
+                element = xmlDoc.CreateElement("实际金额");
+                element.InnerText = singleList[i].realCost;
+                xmlMap.AppendChild(element);
 
-                item_date = xmlDoc.CreateElement("备注");
-                item_date.InnerText = singleList[i].remark;
-                xmlMap.AppendChild(item_date);
+                element = xmlDoc.CreateElement("备注");
+                element.InnerText = singleList[i].remark;
+                xmlMap.AppendChild(element);
                 xmlElem.AppendChild(xmlMap);
             }
 

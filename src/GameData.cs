@@ -28,14 +28,14 @@ public static class GameData {
     public static int versionUpdateResult = 0;
 
     /// <summary>
-    /// Compares curVersion against Config.version and caches the result: 1 if major or minor is
+    /// Compares newVersion against Config.version and caches the result: 1 if major or minor is
     /// newer, 2 if only patch is newer, 3 if older, 0 if equal. With Config.version 1.2.3, "1.3"
     /// gives 1 and "1.2.5" gives 2.
     /// </summary>
-    public static int CheckIsNeedUpdateVersion(string curVersion)
+    public static int CheckIsNeedUpdateVersion(string newVersion)
     {
         List<int> curver = ParseVersionInfo(Config.version);
-        List<int> newver = ParseVersionInfo(curVersion);
+        List<int> newver = ParseVersionInfo(newVersion);
         if ((newver[0] > curver[0]) || (newver[0] == curver[0] && newver[1] > curver[1]))
         {
             versionUpdateResult = CheckVersionResult.NeedUpdateForce;

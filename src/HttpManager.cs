@@ -655,11 +655,11 @@ public class HttpManager : MonoBehaviour
     }
 
     //Ai服务
-    public void OpenAI(string svervice)
+    public void OpenAI(string service)
     {
         string appendUrl = "/entertainment/openAi";
         Dictionary<string, object> param = new Dictionary<string, object>();
-        param.Add("aiService", svervice);
+        param.Add("aiService", service);
         Dictionary<string, string> header = new Dictionary<string, string>();
         header["channelNum"] = CHANNEL_NUM;
         header["machineCode"] = GameData.machineCode;
@@ -1976,7 +1976,7 @@ public class HttpManager : MonoBehaviour
                 int err = Utils.ReadJsonInt(json, "errcode");
                 if (err == 200)
                 {
-                    List<BillInfo> incomeBill = new List<BillInfo>();
+                    List<BillInfo> expendBill = new List<BillInfo>();
                     JSONNode jsonList = json["bills"];
                     if (jsonList != null)
                     {
@@ -1984,9 +1984,9 @@ public class HttpManager : MonoBehaviour
                         {
                             BillInfo billInfo = new BillInfo();
                             billInfo.SetByJson(jsonList[i]);
-                            incomeBill.Add(billInfo);
+                            expendBill.Add(billInfo);
                         }
-                        GameData.expendBillList = incomeBill;
+                        GameData.expendBillList = expendBill;
                         Facade.Instance.SendMessageCommand("GetExpendBillListSucc");
                     }
                 }

@@ -81,7 +81,7 @@ public class InternalMsgManager : MonoBehaviour
 
     public void DoBleCmdRec(string message)
     {
-        string sss = message.Substring(2, 2);
+        string cmdStr = message.Substring(2, 2);
     }
 
     int ret = 1;

@@ -23,14 +23,14 @@ public class MultiSprite : MonoBehaviour {
     // Use this for initialization
     void Start ()
     {
-        refresh += MultiLocalize_refresh;
+        refresh += MultiSprite_refresh;
         _OnLocalize();
     }
 
 
     void OnDestroy()
     {
-        refresh -= MultiLocalize_refresh;
+        refresh -= MultiSprite_refresh;
     }
 
     /// <summary>
@@ -44,7 +44,7 @@ public class MultiSprite : MonoBehaviour {
         }
     }
 
-    void MultiLocalize_refresh()
+    void MultiSprite_refresh()
     {
         _OnLocalize();
     }

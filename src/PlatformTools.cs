@@ -91,7 +91,7 @@ public class PlatformTools
         }
         catch (Exception ex)
         {
-            Debuger.LogError("PlatformTools.StopWifiScan error! ex=" + ex);
+            Debuger.LogError("PlatformTools.GetWifiStr error! ex=" + ex);
         }
         return ret;
 

@@ -14,10 +14,10 @@ public class SHA256{
          byte[] keyByte = encoding.GetBytes(secret);
 
          byte[] messageBytes = encoding.GetBytes(message);
-         using(var sha1=new HMACSHA256(keyByte))
+         using(var hmacsha256=new HMACSHA256(keyByte))
          {
-              Debuger.Log("hmacsha256"+sha1);
-             byte[] hashmessage=sha1.ComputeHash(messageBytes);
+              Debuger.Log("hmacsha256"+hmacsha256);
+             byte[] hashmessage=hmacsha256.ComputeHash(messageBytes);
              StringBuilder sb=new StringBuilder();
              for(int i=0;i<hashmessage.Length;i++)
              {

@@ -100,7 +100,7 @@ public class Test : MonoBehaviour
     }
 
 
-    IEnumerator ddddd()
+    IEnumerator WaitForConnection()
     {
         float time = 5;
         // Polls isOK every frame for up to five seconds. It shows the message at most once, and

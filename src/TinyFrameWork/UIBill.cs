@@ -205,25 +205,25 @@ namespace TinyFrameWork
         private void ConfirmInterest(GameObject o)
         {
             // Stays 1 when the selected text matches none of the localized strings below.
-            int pt = 1;
+            int interestType = 1;
             if (this.popupListPeriod.value == OTManager.Get("week"))
             {
-                pt = 1;
+                interestType = 1;
             }
             else if (this.popupListPeriod.value == OTManager.Get("halfmonth"))
             {
-                pt = 2;
+                interestType = 2;
             }
             else if (this.popupListPeriod.value == OTManager.Get("month"))
             {
-                pt = 3;
+                interestType = 3;
             }
 
             // An empty or non-numeric rate (the field is greyed out while the interest is off)
             // sends 0. A checked toggle sends 0 and an unchecked one sends 1.
             int rate;
             int.TryParse(this.inputInterestRate.value, out rate);
-            HttpManager.Instance.Modify_Default_Saving_Info(GameData.useInfo.accid, pt, rate, this.interestOption.value == true ? 0 : 1);
+            HttpManager.Instance.Modify_Default_Saving_Info(GameData.useInfo.accid, interestType, rate, this.interestOption.value == true ? 0 : 1);
 
         }
         private void CloseInterestSetting(GameObject o)

@@ -35,7 +35,7 @@ namespace TinyFrameWork {
 
             UIEventListener.Get(btnCancel).onClick = EnterCancel;
             UIEventListener.Get(btnOk).onClick = EnterOk;
-            UIEventListener.Get(lblUserGreement).onClick = EnterlUserGreement;
+            UIEventListener.Get(lblUserGreement).onClick = EnterUserGreement;
             UIEventListener.Get(lblPrivacyPolicy).onClick = EnterPrivacyPolicy;
         }
 
@@ -74,7 +74,7 @@ namespace TinyFrameWork {
             UICenterMasterManager.Instance.ShowWindow(WindowID.WindowID_Login_Start);
         }
 
-        private void EnterlUserGreement(GameObject o) {
+        private void EnterUserGreement(GameObject o) {
             UICenterMasterManager.Instance.ShowWindow(WindowID.WindowID_Setting_UserGreement);
         }
 

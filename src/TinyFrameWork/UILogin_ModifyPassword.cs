@@ -116,9 +116,9 @@ namespace TinyFrameWork {
                     // On success the phone number is passed back to the login window so it can be
                     // prefilled.
                     ShowWindowData showData = new ShowWindowData();
-                    ContextDataLogin context = new ContextDataLogin();
-                    context.phoneNum = this.context.phoneNumber;
-                    showData.contextData = context;
+                    ContextDataLogin loginContext = new ContextDataLogin();
+                    loginContext.phoneNum = this.context.phoneNumber;
+                    showData.contextData = loginContext;
                     UICenterMasterManager.Instance.ShowMessageBox(OTManager.Get("changesucc"), 1.5f);
                     // The 1.5 second delay matches the message box duration so the notice is seen
                     // before the window changes.

@@ -804,8 +804,8 @@ namespace TinyFrameWork
                     {
                         // Promise rows appear only once their appointed time has been reached by
                         // server time. Later promises are left out of the list.
-                        TimeSpan timeSpawn = Utils.GetTime(GameData.piggybankInfo.messages[i].appointedTime.ToString()) - Utils.GetTime(HttpManager.Instance.serverTime.ToString());
-                        if (timeSpawn.TotalSeconds <= 0)//到时间了
+                        TimeSpan timeSpan = Utils.GetTime(GameData.piggybankInfo.messages[i].appointedTime.ToString()) - Utils.GetTime(HttpManager.Instance.serverTime.ToString());
+                        if (timeSpan.TotalSeconds <= 0)//到时间了
                         {
                             isEmptyMsg = false;
                             UIMessagePromiseItem item = NGUITools.AddChild(grid.gameObject, promiseItemTemplete).GetComponent<UIMessagePromiseItem>();

@@ -154,13 +154,13 @@ namespace TinyFrameWork
 
 
 
-            int values = inf.value;
+            int amount = inf.value;
             // Splits the amount into digits, e.g. 345 gives units 5, tens 4, hundreds 3.
-            int units = values % 10;
-            int tens = values % 100 / 10;
+            int units = amount % 10;
+            int tens = amount % 100 / 10;
             // Hundreds is not reduced mod 10, so 1200 asks for child 12. A negative amount gives a
             // negative index.
-            int handreds = values / 100;
+            int handreds = amount / 100;
 
             unitsCOC.CenterOn(unitsCOC.transform.GetChild(units));
             tensCOC.CenterOn(tensCOC.transform.GetChild(tens));

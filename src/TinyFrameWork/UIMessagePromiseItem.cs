@@ -65,9 +65,9 @@ namespace TinyFrameWork
 
             // Any Appoint message among the piggy-bank messages opens the detail window. Otherwise
             // the settings window opens with forceResetWindow set.
-            foreach (MessageInfo result in GameData.piggybankInfo.messages)
+            foreach (MessageInfo msg in GameData.piggybankInfo.messages)
             {
-                if (result.type == PiggybankMsgType.Appoint)
+                if (msg.type == PiggybankMsgType.Appoint)
                 {
                     UICenterMasterManager.Instance.ShowWindow(WindowID.WindowID_Promise_Detail, null);
                     return;

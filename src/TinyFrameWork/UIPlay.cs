@@ -68,11 +68,11 @@ namespace TinyFrameWork
 			// compile error.
 			for (int i = 0; i < 6; i++) {
 				GameObject btn = GameUtility.FindDeepChild (gameObject, "OperationPan/opBtns/btn" + (i + 1)).gameObject;
-				EventDelegate evet = new EventDelegate ();
-				evet.target = this;
-				evet.methodName = "onOpBtnClick";
-				evet.parameters [0].value = i;
-				EventDelegate.Set (btn.GetComponent<UIButton> ().onClick, evet);
+				EventDelegate clickDelegate = new EventDelegate ();
+				clickDelegate.target = this;
+				clickDelegate.methodName = "onOpBtnClick";
+				clickDelegate.parameters [0].value = i;
+				EventDelegate.Set (btn.GetComponent<UIButton> ().onClick, clickDelegate);
 			}
 			UIEventListener.Get (btnBack).onClick = BackWindow;
 			togs = new UIToggle[] { GameUtility.FindDeepChild<UIToggle>(gameObject, "OperationPan/cbPet"), GameUtility.FindDeepChild<UIToggle>(gameObject, "OperationPan/cbFamily") };

@@ -112,13 +112,13 @@ namespace TinyFrameWork
 
 				// The amount is wrapped in NGUI color tags. Outside ZH_CN, amounts above 1 get a
 				// plural s, so 5 gives "[6ae5ff]5" + yuan + "s[-]".
-				string langth = "[6ae5ff]"+msg.value+OTManager.Get("yuan");
+				string amountText = "[6ae5ff]"+msg.value+OTManager.Get("yuan");
 				if (ConfigData.LANGUAGE != Language.ZH_CN) {
-					langth += (msg.value > 1 )?"s":"";
+					amountText += (msg.value > 1 )?"s":"";
 				}
-				langth += "[-]";
+				amountText += "[-]";
 				
-				UICenterMasterManager.Instance.ShowPromiseMessageBox (OTManager.Get("tips_agreement_complete" , "[6ae5ff]" + msg.appointedMsg + "[-]" , 	langth  
+				UICenterMasterManager.Instance.ShowPromiseMessageBox (OTManager.Get("tips_agreement_complete" , "[6ae5ff]" + msg.appointedMsg + "[-]" , 	amountText  
 				),"",
 					(g) => {
 						UICenterMasterManager.Instance.CloseMessageBox();

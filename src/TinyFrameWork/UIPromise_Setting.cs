@@ -101,9 +101,9 @@ namespace TinyFrameWork
 			// product no longer fits in an int. int.Parse throws on text that is not an integer,
 			// and then nothing is sent.
 			int seconds = int.Parse (inputTime.value)*(24*60*60);
-			int balance = int.Parse (inputMoney.value);
+			int amount = int.Parse (inputMoney.value);
 			string appointedMsg = inputContent.value;
-			HttpManager.Instance.Create_Appoint_Msg (accid, seconds, balance, appointedMsg);
+			HttpManager.Instance.Create_Appoint_Msg (accid, seconds, amount, appointedMsg);
 		
 		}
 

@@ -234,10 +234,10 @@ namespace TinyFrameWork
         private void InitPicList()
         {
             int count = picCOC.transform.childCount;
-            int count2 = GameData.totalPages;
+            int totalPage = GameData.totalPages;
             // Each page gets one item. Surplus items are hidden, and missing ones are cloned from
             // child 0 and laid out leftward by itemSize.
-            int maxCount = Mathf.Max(count, count2);
+            int maxCount = Mathf.Max(count, totalPage);
             for (int i = 0; i < maxCount; i++)
             {
                 GameObject element = null;
@@ -245,7 +245,7 @@ namespace TinyFrameWork
                 {
                     element = picCOC.transform.GetChild(i).gameObject;
 
-                    if (i >= count2)
+                    if (i >= totalPage)
                     {
                         element.SetActive(false);
                         continue;
@@ -253,7 +253,7 @@ namespace TinyFrameWork
                 }
                 else
                 {
-                    if (i < count2)
+                    if (i < totalPage)
                     {
                         element = UnityEngine.Object.Instantiate(picCOC.transform.GetChild(0).gameObject);
                         Debuger.Log("element+" + element.name + "i" + i);

@@ -114,13 +114,13 @@ namespace TinyFrameWork
             // signature.
             for (int i = 0; i < GameData.PIC_PAGE_SIZE; i++)
             {
-                var p = GameUtility.FindDeepChild(gameObject, "OperationPan/picGrid").GetChild(i).gameObject;
-                EventDelegate ele = new EventDelegate();
-                ele.target = this;
-                ele.methodName = "onPickClick";
-                ele.parameters[0].value = i + 1;
-                ele.parameters[1].value = p;
-                EventDelegate.Set(p.GetComponent<UIButton>().onClick, ele);
+                var picture = GameUtility.FindDeepChild(gameObject, "OperationPan/picGrid").GetChild(i).gameObject;
+                EventDelegate pickDelegate = new EventDelegate();
+                pickDelegate.target = this;
+                pickDelegate.methodName = "onPickClick";
+                pickDelegate.parameters[0].value = i + 1;
+                pickDelegate.parameters[1].value = picture;
+                EventDelegate.Set(picture.GetComponent<UIButton>().onClick, pickDelegate);
             }
 
             UIEventListener.Get(btnSwitch).onClick = SwitchWatchDog;
