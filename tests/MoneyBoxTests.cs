@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The money-box screens (issue 8), after a sign-in through the app's own windows; nothing in the
+/// The money-box screens, after a sign-in through the app's own windows; nothing in the
 /// start flow opens them, so the main window is opened through the framework.
 /// </summary>
 public class MoneyBoxTests

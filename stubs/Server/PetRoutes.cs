@@ -16,7 +16,7 @@ namespace ServerStandIn
         static readonly string[] AiServices = { "POEM", "STORY", "SONG", "JOKE", "CHINESE_STUDY" };
         static readonly string[] Emotions = { "HAPPY", "COQUETTISH", "HOWL", "ALERT", "CUTE", "GRIEVANCE" };
         static readonly string[] AccompanyTypes = { "FAMILY", "PET", "NONE" };
-        static readonly string[] StopWords = { "STOP", "PAUSE", "RESUME" };
+        static readonly string[] PlayControls = { "STOP", "PAUSE", "RESUME" };
 
         /// <summary>Vigor, health, mood, growing changes of each food and care (clamped 0..60).</summary>
         static readonly Dictionary<string, int[]> Foods = new Dictionary<string, int[]>
@@ -49,10 +49,10 @@ namespace ServerStandIn
             { "/entertainment/action", (s, c) => Order(s, c, "action " + c.Need("action"), null) },
             { "/entertainment/getTalentShowList", GetSongs },
             { "/entertainment/talentShow", PlaySong },
-            { "/entertainment/showControl", (s, c) => Order(s, c, "song " + OneOf(c, "showControl", StopWords), StopOrKeep(c, "showControl")) },
+            { "/entertainment/showControl", (s, c) => Order(s, c, "song " + OneOf(c, "showControl", PlayControls), StopOrKeep(c, "showControl")) },
             { "/entertainment/openQa", (s, c) => Order(s, c, "open Q&A", "Q&A") },
             { "/entertainment/openAi", (s, c) => Order(s, c, "open " + OneOf(c, "aiService", AiServices), c.Field("aiService")) },
-            { "/entertainment/aiControl", (s, c) => Order(s, c, "spoken content " + OneOf(c, "aiControl", StopWords), StopOrKeep(c, "aiControl")) },
+            { "/entertainment/aiControl", (s, c) => Order(s, c, "spoken content " + OneOf(c, "aiControl", PlayControls), StopOrKeep(c, "aiControl")) },
             { "/machine/getMachineBodyInfo", (s, c) => Body(s.DogOf(c.User.Id)) },
             { "/feed/feed", Feed },
             { "/accompany/showEmotion", (s, c) => Order(s, c, "emotion " + OneOf(c, "emotion", Emotions), null) },
